@@ -4,11 +4,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using VoxelBusters.NativePlugins;
-using MovementEffects;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.Storage;
 
 
 public class GameController : MonoBehaviour {

@@ -8,6 +8,11 @@ public class LoadingPanelManager : MonoBehaviour
     /// </summary>
     public Text titleLabel;
 
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
     public void ShowWithTitle(string text)
     {
         gameObject.SetActive(true);

@@ -12,7 +12,7 @@ public class MainCanvasController : MonoBehaviour
     public Text deathsValue;
     public SettingsManager settingsPanel;
     public PlayerUI playerButtonUI;
-    public LoadingIndicatorPanel loadingPanel;
+    public LoadingPanelManager loadingPanel;
     public GameObject noAdsButton;
     public GameObject shareButton;
 

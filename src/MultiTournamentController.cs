@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Experimental.PlayerLoop;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
-using FullSerializer;
 using VoxelBusters.NativePlugins;
 
 /// <summary>
@@ -18,7 +16,7 @@ public class MultiTournamentController : MonoBehaviour {
     public TournamentLevelList levelList;
     public MultiTournamentInfoPanel infoPanel;
     public MultiTournamentPanel tournamentPanel;
-    public LoadingInfoPanel loadingInfoPanel;
+    public LoadingPanelManager loadingInfoPanel;
 
     public GameObject startButton;
     public GameObject playButton;
@@ -253,7 +251,7 @@ public class MultiTournamentController : MonoBehaviour {
 		}
 
         // show searching
-        loadingInfoPanel.Show(LocalizationManager.instance.GetLocalizedValue("loading_searching_players"));
+        loadingInfoPanel.ShowWithTitle(LocalizationManager.instance.GetLocalizedValue("loading_searching_players"));
 
         // tournament panel
         tournamentPanel.Show();

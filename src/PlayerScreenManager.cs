@@ -27,7 +27,7 @@ public class PlayerScreenManager : MonoBehaviour
 	public GameObject playerUIPanel;
 	public ItemButtonManager[] itemButtons;
 	public AudioSource scrollAudioSource;
-	public LoadingIndicatorPanel loadingPanel;
+	public LoadingPanelManager loadingPanel;
 
 	private GameObject currentPlayerUIPanel;
 	private List<PlayerData.CharacterInfo> characters;
@@ -325,7 +325,7 @@ public class PlayerScreenManager : MonoBehaviour
 
 			if (isLone) {
 				ShowStarsPlayerButton ();
-				starsButtonPanel.GetComponent<StarsPlayerButtonManager> ().SetValue (starsNumber);
+				starsButtonPanel.GetComponent<ValueAnimLabel> ().SetValue (starsNumber);
 			} else {
 				ShowLockPlayerButton ();
 

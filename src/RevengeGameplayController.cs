@@ -2,8 +2,6 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using System.Collections;
 using System.Collections.Generic;
-using VoxelBusters.CoreLibrary;
-using VoxelBusters.NativePlugins.Demo;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Analytics;

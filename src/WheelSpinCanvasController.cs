@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class WheelSpinCanvasController : MonoBehaviour {
     public Animator animator;
-    public WheelSpinPanel wheelSpinPanel;
+    public WheelSpinManager wheelSpinPanel;
     public WonPrizePanel wonPrizePanel;
 
     public GameObject spinButton;
@@ -158,14 +158,14 @@ public class WheelSpinCanvasController : MonoBehaviour {
         SubtractCoins(spinValue);
         valueNotification.StartAnim(-spinValue);
 
-        wheelSpinPanel.SpinWheel();
+        wheelSpinPanel.StartSpinningWheel();
         // Back is disabled while spinning and enabled again on the won screen.
         backButton.enabled = false;
     }
     public void SelectStopButton()
     {
         ShowStopButton(false);
-        wheelSpinPanel.StopWheel();
+        wheelSpinPanel.StartStoppingWheel();
     }
 
     public void SelectOkButton()

@@ -1,0 +1,22 @@
+// Stands in for the engine's analytics (UnityEngine.Analytics), which sends nothing, and its remote
+// settings (UnityEngine.RemoteSettings), which hold no remote values: each read gives its default.
+using System.Collections.Generic;
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult { Ok }
+
+	public static class Analytics
+	{
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
+	}
+}
+
+namespace UnityEngine
+{
+	public static class RemoteSettings
+	{
+		public static int GetInt(string key, int defaultValue = 0) => defaultValue;
+		public static float GetFloat(string key, float defaultValue = 0f) => defaultValue;
+	}
+}
