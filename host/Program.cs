@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// `dotnet run --project host`: boots the game, then runs one typed command a line until `quit` or
+/// the end of input. One frame runs before each command; `wait S` is the only other way time
+/// passes. Debug.Log lines print as they happen.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		Boot.Start();
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			EngineHost.Step();
+			string output = Commands.Run(line);
+			if (output == null)
+			{
+				break;
+			}
+			if (output.Length > 0)
+			{
+				Console.WriteLine(output);
+			}
+		}
+	}
+}
