@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Does what Unity and the boot scene do: one object a manager in "Boot", and for each screen that
@@ -45,11 +47,12 @@ public static class Boot
 
 	static void Screen(SceneType type, params Type[] rootScripts)
 	{
-		SceneTable.Add(type + "Screen", rootScripts);
+		SceneTable.Add(type + "Screen", Prepare, rootScripts);
 	}
 
 	/// <summary>
-	/// Array sizes the jobs need: one face and colour flag a character.
+	/// Array sizes the jobs need: one face and colour flag a character, one tournament slot an
+	/// opponent, the solo map's worlds and levels and the three result stars.
 	/// </summary>
 	static void Prepare(Component c)
 	{
@@ -59,6 +62,82 @@ public static class Boot
 			f.faces = new Sprite[characters];
 			f.facesBlink = new Sprite[characters];
 			f.facesChangeColor = new bool[characters];
+		}
+		// The splash behind a screen swap starts hidden.
+		if (c is SceneController scenes)
+		{
+			scenes.splashBackground = new GameObject("splashBackground");
+			scenes.splashBackground.SetActive(false);
+		}
+		if (c is TournamentLevelList ladder)
+		{
+			ladder.circleEnemyLevels = new CircleEnemyLevel[6];
+			ladder.strokeLevels = new Image[6];
+		}
+		if (c is TournamentEnemiesResult beaten)
+		{
+			beaten.enemies = new PlayerUI[6];
+			beaten.strokeLines = new Image[6];
+		}
+		// A duel's circle panels: a box for each of a round's eight circles.
+		if (c is CirclePanelController panel)
+		{
+			panel.circleBoxesGO = new System.Collections.Generic.List<GameObject>(new GameObject[8]);
+		}
+		// The revenge screen reuses the tournament duel's canvas, with no tournament duel behind it.
+		if (c is MultiTournamentGameplayController duel && c.gameObject.scene.name == "RevengeGameplayScreen")
+		{
+			duel.enabled = false;
+		}
+		// The solo map: a page a world and the end page, a level panel a world, nine circles each.
+		if (c is LoneRangerMapController map)
+		{
+			map.worldIcons = new Sprite[5];
+		}
+		if (c is HorizontalScrollSnap pages && c.transform.parent.GetComponents<LoneRangerMapController>().Length > 0)
+		{
+			for (int i = 0; i < 5; i++)
+			{
+				pages.AddChild(new GameObject("page" + i));
+			}
+		}
+		if (c is WorldLevelsManager worlds)
+		{
+			worlds.levelPanelManagers = new LevelPanelManager[4];
+		}
+		if (c is LevelPanelManager levels)
+		{
+			levels.levelCircles = new LevelCircle[9];
+		}
+		if (c is ResultStarsPanel result)
+		{
+			result.starIcons = new Image[3];
+			result.starLabels = new Text[3];
+			result.starAudioSources = new AudioSource[3];
+		}
+		// A circle's card suits: the solo levels' two-button poker mode draws all four.
+		if (c is CircleBox box)
+		{
+			box.pokerSprites = new Sprite[4];
+		}
+		// The player screen: five item buttons; loading panels start hidden.
+		if (c is PlayerScreenManager playerScreen)
+		{
+			playerScreen.itemButtons = new ItemButtonManager[5];
+		}
+		if (c is LoadingPanelManager loading)
+		{
+			loading.gameObject.SetActive(false);
+		}
+		// The prize wheel: six slices; its curve slows the wheel and ends below zero, so it stops.
+		if (c is WheelSpinManager wheel)
+		{
+			wheel.pieces = new GameObject[6];
+			wheel.spinCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, -0.1f));
+		}
+		if (c is PrizesManager prizes)
+		{
+			prizes.prizeSectionManagers = new PrizeSectionManager[6];
 		}
 	}
 }

@@ -47,10 +47,10 @@ public class MatchGame
 	private const int killScore = 10;
 
 	/// <summary>
-	/// The coins of a won round fly as CoinsExplodeManager's particles, one each, so the award
-	/// stays within the particles it has.
+	/// The coins of a won round fly as the duel canvas's CoinsExplodeManager particles, one a coin,
+	/// and it has three: more coins than particles would index past them.
 	/// </summary>
-	private const int maxCoins = 5;
+	private const int maxCoins = 3;
 	private const int levelsPerCoin = 5;
 
 	/// <summary>

@@ -138,22 +138,10 @@ public class PlayerInfoController : MonoBehaviour
 		return (list != null && list.Items != null) ? list.Items : new List<PlayerBot>();
 	}
 
-	/// <summary>
-	/// A stored list shorter than totalCharacters (saved before characters were added) gets the
-	/// missing ones locked, so every character index stays valid.
-	/// </summary>
 	private static List<PlayerData.CharacterInfo> LoadCharacters(List<PlayerData.CharacterInfo> defaultCharacters)
 	{
 		string json = PlayerPrefs.GetString(PlayerData.Keys.Info.characters, string.Empty);
-		PlayerData.ListCharacterInfo list = json.Length > 0 ? JsonUtility.FromJson<PlayerData.ListCharacterInfo>(json) : null;
-		List<PlayerData.CharacterInfo> characters = (list != null && list.Items != null && list.Items.Count > 0) ? list.Items : defaultCharacters;
-
-		while (characters.Count < PlayerData.Info.totalCharacters)
-		{
-			characters.Add(new PlayerData.CharacterInfo(false, 0, 0));
-		}
-
-		return characters;
+		return json.Length > 0 ? JsonUtility.FromJson<PlayerData.ListCharacterInfo>(json).Items : defaultCharacters;
 	}
 
 	private static string PlayerBotsJson(List<PlayerBot> playerBots)
@@ -673,13 +661,12 @@ public class PlayerInfoController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The bot's skill for a level: the level, but no more than the solo wins so far, and one
-	/// lower for each loss since the last win; never below 0.
+	/// The bot's skill, from the saved solo progress: the solo wins so far (IncreaseLoneRangerLevel),
+	/// one lower for each loss since the last win; never below 0.
 	/// </summary>
 	public int GetLoneRangerLevel(int level)
 	{
-		int skill = Mathf.Min(level, (int)playerData.loneRanger.loneRangerLevel) - (int)playerData.loneRanger.loneRangerDeaths;
-		return Mathf.Max(0, skill);
+		return Mathf.Max(0, (int)playerData.loneRanger.loneRangerLevel - (int)playerData.loneRanger.loneRangerDeaths);
 	}
 
 	public void IncreaseLoneRangerLevel()

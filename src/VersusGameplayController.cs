@@ -162,7 +162,7 @@ public class VersusGameplayController : MonoBehaviour
     {
         timer = 0;
 
-        bool nextRound = matchGame.GameResult() != MatchGame.Result.Draw;
+        bool nextRound = matchGame.MatchRoundResult() != MatchGame.Result.Draw;
         matchGame.ResetData();
 
         if (nextRound) {

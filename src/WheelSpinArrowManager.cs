@@ -48,6 +48,6 @@ public class WheelSpinArrowManager : MonoBehaviour {
 		if (angle < 0) {
 			angle = Mathf.Abs (angle) + (180 - Mathf.Abs (angle));
 		}
-		return (int)((angle + 1) / controlAngle);
+		return (int)((angle + 1) % 360 / controlAngle);
 	}
 }

@@ -32,8 +32,9 @@ public abstract class GameTest
 	{
 		Start();
 		GameController.Controller.UserFinishTutorial();
-		Start();
 		// Sign-in answers on a pool thread and comes back through UnityThread.
+		WaitUntil(() => PlayerInfoController.Controller.GetUserAuthId().Length > 0);
+		Start();
 		WaitUntil(() => PlayerInfoController.Controller.GetUserAuthId().Length > 0);
 	}
 

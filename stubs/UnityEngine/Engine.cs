@@ -404,12 +404,17 @@ namespace UnityEngine
 		#endregion
 
 		#region Placeholders
-		/// <summary>GetComponent on a placeholder: adds the missing component, filled like any placeholder.</summary>
+		/// <summary>GetComponent on a placeholder: adds the missing component, filled like any placeholder
+		/// and prepared by its scene's table entry, as if the scene had held it.</summary>
 		internal static Component AddFilled(GameObject g, Type type)
 		{
 			batchDepth++;
 			Component c = g.AddComponent(type);
+			Action<Component> held = prepare;
+			SceneData d = g.transform.root.gameObject.sceneData;
+			if (prepare == null && d != null && SceneTable.scenes.TryGetValue(d.name, out var entry)) prepare = entry.prepare;
 			Fill(c, 0);
+			prepare = held;
 			EndBatch();
 			return c;
 		}
@@ -418,6 +423,8 @@ namespace UnityEngine
 		internal static void Fill(Component c, int depth)
 		{
 			prepare?.Invoke(c);
+			// A placeholder's sound plays a clip, as the prefab's did (CoinParticle reads its length).
+			if (c is AudioSource a && a.clip == null) a.clip = (AudioClip)Asset(typeof(AudioClip), "clip");
 			FillFields(c, c.gameObject, depth, new HashSet<Object> { c });
 		}
 

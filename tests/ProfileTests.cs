@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ProfileTests : GameTest
+{
+	static PlayerInfoController Profile { get { return PlayerInfoController.Controller; } }
+
+	[Fact]
+	public void ProfileChangedInOneStartIsThereAfterTheNext()
+	{
+		StartAtMenu();
+		Do("tap SettingsManager.SelectMusicButton");
+		Profile.AddCoins(120);
+		Profile.UnlockCharacter(3);
+		Profile.SelectCharacter(3, 2, 1);
+		Profile.AddLoneRangerLevel(0, 2);
+		Profile.SetTournamentPlayers(new List<PlayerBot> { new PlayerBot("b1", "Rival", 5, 7, 1, 0) });
+
+		Start();
+
+		Assert.Contains("coinsValue: 0120", Do("screen"));
+		Assert.False(Profile.HasMusic());
+		Assert.False(SceneController.Controller.musicManager.GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(new[] { 3, 2, 1 }, new[] { Profile.GetCurrentCharacter(), Profile.GetCurrentItem(), Profile.GetCurrentExtra() });
+		Assert.Equal(2, Profile.GetTotalStars());
+		PlayerBot bot = Assert.Single(Profile.GetTournamentPlayers());
+		Assert.Equal(("Rival", 7), (bot.name, bot.character));
+	}
+
+	/// <summary>Level 1 holds 3 stars; level 2 is played (none, 1 or 3 stored) and won.</summary>
+	[Theory]
+	[InlineData(0, true, false, 2, 5)]
+	[InlineData(1, true, true, 3, 6)]
+	[InlineData(3, false, false, 3, 6)]
+	public void SoloGameOverKeepsEachLevelsBestStars(int before, bool noFails, bool noDeaths, int after, int total)
+	{
+		StartAtMenu();
+		Profile.AddLoneRangerLevel(0, 3);
+		if (before > 0)
+		{
+			Profile.AddLoneRangerLevel(1, before);
+		}
+		GameController game = GameController.Controller;
+		game.loneRangerLevel = 2;
+		game.loneRangerHasNoFails = noFails;
+		game.loneRangerHasNoDeaths = noDeaths;
+		SceneController.Controller.LoadScene(SceneType.LoneRangerGameOver, SceneManager.GetSceneByName("MainScreen"));
+		Wait(1);
+
+		Assert.Equal(new List<int> { 3, after }, Profile.GetLoneRangerLevels());
+		Assert.Contains("starsLabel: " + total, Do("screen"));
+	}
+
+	/// <summary>The gift is due 8 hours after the last one, to the second.</summary>
+	[Theory]
+	[InlineData(0, 28800)]
+	[InlineData(28795, 5)]
+	[InlineData(28800, 0)]
+	public void GiftIsDueEightHoursAfterTheLast(int secondsAgo, long left)
+	{
+		StartAtMenu();
+		Assert.True(Profile.HasGift());
+		Profile.SetGiftLastTime();
+		if (secondsAgo > 0)
+		{
+			PlayerPrefs.SetString(PlayerData.Keys.Info.giftLastTime, (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - secondsAgo * 1000L).ToString());
+			Start();
+		}
+
+		Assert.InRange(Profile.TimeToNextGift(), left - 1, left);
+		Assert.Equal(left <= 0, Profile.HasGift());
+	}
+
+	[Fact]
+	public void LockedCharactersAreTheOnesNotUnlocked()
+	{
+		StartAtMenu();
+		Profile.UnlockCharacter(5);
+		Profile.UnlockCharacter(43);
+
+		Assert.Equal(new List<int> { 0, 5, 43 }, Profile.GetUnlockedCharacters());
+		Assert.Equal(Profile.GetTotalCharacters() - 3, Profile.GetLockedCharacters().Count);
+		Assert.DoesNotContain(5, Profile.GetLockedCharacters());
+	}
+
+	[Fact]
+	public void SelectingAnItemRaisesUserDidSelectCharacter()
+	{
+		StartAtMenu();
+		List<int[]> selected = new List<int[]>();
+		UnityEngine.Events.UnityAction<int, int, int> listener = (index, item, extra) => selected.Add(new[] { index, item, extra });
+		GameController.UserDidSelectCharacter += listener;
+		Profile.SelectCharacter(0, 1, 1);
+		Profile.SelectItem(0, 3);
+		GameController.UserDidSelectCharacter -= listener;
+
+		Assert.Equal(new[] { new[] { 0, 1, 1 }, new[] { 0, 3, 1 } }, selected);
+	}
+}

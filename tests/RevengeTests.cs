@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class RevengeTests : DuelTest
+{
+	static RevengeManager Revenge => RevengeManager.Manager;
+
+	static PlayerBot Beaten => new PlayerBot("BOT", "rival", 7, 2, 1, 0);
+
+	/// <summary>A revenge shows an hour after the won duel, also after a restart, until it is reset.</summary>
+	[Fact]
+	public void ARevengeIsDueAnHourAfterTheWinUntilReset()
+	{
+		StartAtMenu();
+		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.SixPistols);
+
+		Assert.False(Revenge.HasRevenge());
+		Assert.Equal(3600000, Player.GetRevengeTimeToShow() - Player.GetRevengeLaunchTime());
+		Player.SetRevengeTimeToShow(Player.GetRevengeLaunchTime() - 1);
+		Start();
+		Assert.True(Revenge.HasRevenge());
+		Assert.Equal((4, (int)RevengeMode.SixPistols), (Player.GetRevengeLevel(), Player.GetRevengeMode()));
+		Assert.Contains("messageLabel: rival wants a revenge duel!", Do("screen"));
+
+		Revenge.ResetRevenge();
+		Start();
+		Assert.False(Revenge.HasRevenge());
+		Assert.DoesNotContain("rival", Do("screen"));
+	}
+
+	/// <summary>Accepted after a restart: the score is sent, the duel is played, and back on the menu a
+	/// win pays 40 once and the revenge is gone.</summary>
+	[Theory]
+	[InlineData(true, 40, "Win")]
+	[InlineData(false, 0, "Lose")]
+	public void AnAcceptedRevengeIsPlayedAndAWinPaidOnce(bool win, int prize, string result)
+	{
+		StartAtMenu();
+		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.Endless);
+		Player.SetRevengeTimeToShow(0);
+		Start();
+		Do("tap RevengePanel.SelectAcceptButton");
+		Wait(1);
+
+		Assert.Equal("RevengeGameplayScreen", TopScreen());
+		WaitUntil(() => Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("ranking/scores/" + Player.GetUserAuthId()).GetValueAsync().Result.Exists);
+		Duel("RevengeGameplayController", win);
+		Wait(1);
+		Assert.Equal("MainScreen", TopScreen());
+		Assert.Contains("resultLabel: " + result, Do("screen"));
+		Assert.Equal(prize, Player.GetCoins());
+
+		Do("resume");
+		Do("tap RevengePanel.SelectCloseButton");
+		Start();
+		Assert.Equal(prize, Player.GetCoins());
+		Assert.False(Revenge.HasRevenge());
+	}
+
+	[Fact]
+	public void ARefusedRevengeIsDropped()
+	{
+		StartAtMenu();
+		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.Endless);
+		Player.SetRevengeTimeToShow(0);
+		Start();
+		Do("tap RevengePanel.SelectRefuseButton");
+
+		Assert.False(Revenge.HasRevenge());
+		Assert.DoesNotContain("rival", Do("screen"));
+	}
+
+	/// <summary>A finished tournament asks about notifications until the player answers once.</summary>
+	[Theory]
+	[InlineData("SelectOkButton", true)]
+	[InlineData("SelectCancelButton", false)]
+	public void TheNotificationsQuestionIsAnsweredOnce(string button, bool asked)
+	{
+		StartAtMenu();
+		Player.AddCoins(50);
+		StartTournament();
+		PlayRung(false);
+		Do("tap ContinuePanel.SelectCancelButton");
+		Assert.True(Revenge.ShouldShowRevengeAlert());
+
+		List<string> printed = new List<string>();
+		UnityEngine.EngineHost.Output += printed.Add;
+		Do("tap RevengeNotificationsPanel." + button);
+		UnityEngine.EngineHost.Output -= printed.Add;
+		Assert.False(Revenge.ShouldShowRevengeAlert());
+		Assert.Equal(asked, printed.Exists(line => line.StartsWith("Notification permission asked")));
+	}
+}

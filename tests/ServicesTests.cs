@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VoxelBusters.NativePlugins;
+using Xunit;
+
+/// <summary>
+/// Sign-in, scores and leaderboards, ads, settings, sharing and music, through the service stand-ins.
+/// </summary>
+public class ServicesTests : GameTest, IDisposable
+{
+	readonly List<string> printed = new List<string>();
+
+	static PlayerInfoController Player => PlayerInfoController.Controller;
+
+	static AudioSource Music => SceneController.Controller.musicManager.GetComponent<AudioSource>();
+
+	public ServicesTests()
+	{
+		EngineHost.Output = line => { lock (printed) printed.Add(line); };
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Output = Console.WriteLine;
+	}
+
+	bool Printed(string text)
+	{
+		lock (printed) return printed.Exists(line => line.Contains(text));
+	}
+
+	void WaitForScreen(string screen)
+	{
+		for (int i = 0; i < 90 && TopScreen() != screen; i++)
+		{
+			Wait(1);
+		}
+		Assert.Equal(screen, TopScreen());
+	}
+
+	/// <summary>Taps the player's circles in the order the duel shows them until the duel ends.</summary>
+	void WinDuel()
+	{
+		GameplayController game = UnityEngine.Object.FindObjectsOfType<GameplayController>()[0];
+		WaitUntil(() => game.gameState == GameplayController.GameState.Running);
+		while (game.gameState == GameplayController.GameState.Running && !game.matchGame.IsPlayerFinish(global::Player.Type.Player))
+		{
+			CircleBoxType circle = game.matchGame.CurrentMatchRound().circles[game.matchGame.playerInfo.data.index];
+			Do("tap GameplayController.Select" + (circle == CircleBoxType.ANY ? CircleBoxType.A : circle) + "Button");
+		}
+	}
+
+	[Fact]
+	public void SignInCreatesTheAccountOnceAndSignsInToItOnTheNextStart()
+	{
+		Start();
+		Do("tap GameController.UserFinishTutorial");
+		WaitUntil(() => Player.GetUserAuthId().Length > 0);
+		string id = Player.GetUserAuthId();
+		Assert.True(Printed("User created in successfully:  (" + id + ")"));
+		Assert.Equal(("Player", "local-player"), (Player.GetPlayerInfo().displayName, Player.GetPlayerInfo().userId));
+
+		Start();
+		WaitUntil(() => Printed("User signed in successfully:  (" + id + ")"));
+		Assert.Equal(id, Player.GetUserAuthId());
+	}
+
+	[Fact]
+	public void RunScoreIsReportedAndShownOnTheLeaderboard()
+	{
+		StartAtMenu();
+		Do("tap MainController.SelectPlayButton");
+		Wait(1);
+		WinDuel();
+		WaitForScreen("GameOverScreen");
+		int best = Player.GetBestScore();
+		Assert.True(best > 0);
+		Assert.Equal(1, Player.GetPlayerInfo().deaths);
+
+		Do("tap GameOverCanvasController.SelectLeaderboardButton");
+		Assert.True(Printed("Leaderboard score: Player " + best));
+		Do("tap GameOverCanvasController.SelectShareButton");
+		Assert.True(Printed("Share sheet: I died 1 times and scored " + best + " points in endless mode."));
+	}
+
+	[Fact]
+	public void LeaderboardSignsInFirstWhenSignedOut()
+	{
+		StartAtMenu();
+		GameServices.Reset();
+
+		Do("tap MainController.SelectLeaderboard");
+		Assert.True(Printed("Alert: Authenticating in GameCenter..."));
+		Assert.False(Printed("Leaderboard score"));
+		Do("tap MainController.SelectLeaderboard");
+		Assert.True(Printed("Leaderboard score: no scores"));
+	}
+
+	/// <summary>Two runs lost at once: the second game-over shows the ad, then the music goes on.</summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SecondGameShowsAnInterstitialUnlessNoAdsWasBought(bool noAds)
+	{
+		StartAtMenu();
+		if (noAds)
+		{
+			Billing.SetBoughtForTest("noads");
+			Do("tap MainController.SelectNoAds");
+		}
+		Do("tap MainController.SelectPlayButton");
+		WaitForScreen("GameOverScreen");
+		Assert.False(Printed("Ad: interstitial"));
+
+		Do("tap GameOverCanvasController.SelectPlayButton");
+		WaitForScreen("GameOverScreen");
+		Assert.Equal(!noAds, Printed("Ad: interstitial shown"));
+		Assert.True(Music.isPlaying);
+	}
+
+	[Fact]
+	public void PrizePanelVideoRewardsCoins()
+	{
+		StartAtMenu();
+		Do("tap MainController.SelectPlayButton");
+		WaitForScreen("GameOverScreen");
+		int coins = Player.GetCoins();
+
+		Do("tap GameOverCanvasController.SelectVideoAdButton");
+		Wait(3);
+		Assert.True(Printed("Ad: rewarded video shown"));
+		Assert.InRange(Player.GetCoins() - coins, 50, 79);
+	}
+
+	[Fact]
+	public void SettingsSwitchShowTheirStateAndAreKept()
+	{
+		StartAtMenu();
+		SettingsManager settings = UnityEngine.Object.FindObjectsOfType<SettingsManager>()[0];
+		Do("tap SettingsManager.Show");
+		Do("tap SettingsManager.SelectMusicButton");
+		Do("tap SettingsManager.SelectSFXButton");
+		Do("tap SettingsManager.SelectVibrationButton");
+		Do("tap SettingsManager.SelectNotificationsButton");
+		Assert.False(Music.isPlaying);
+		Assert.Equal(Color.gray, settings.musicButton.color);
+		Assert.Equal(Color.gray, settings.sfxButton.color);
+		Assert.True(Printed("Notification permission asked"));
+
+		Start();
+		Assert.Equal((false, false, false, false), (Player.HasMusic(), Player.HasSFX(), Player.HasVibration(), Player.HasNotifications()));
+		Do("tap SettingsManager.SelectMusicButton");
+		Assert.True(Music.isPlaying);
+	}
+
+	[Fact]
+	public async System.Threading.Tasks.Task CloudSyncShowsLoadingThenStoresTheProfile()
+	{
+		StartAtMenu();
+		MainCanvasController menu = UnityEngine.Object.FindObjectsOfType<MainCanvasController>()[0];
+		Do("tap SettingsManager.SelectSyncCloudButton");
+		Assert.True(menu.loadingPanel.gameObject.activeSelf);
+
+		WaitUntil(() => !menu.loadingPanel.gameObject.activeSelf);
+		var stored = await Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(Player.GetUserAuthId()).Child("name").GetValueAsync();
+		Assert.Equal("Player", stored.Value);
+		Assert.False(Printed("Alert:"));
+	}
+
+	[Fact]
+	public void ShareSheetShowsTheProfileDeathsAndBestScore()
+	{
+		StartAtMenu();
+		Player.AddDeath();
+		Player.SetBestScore(120);
+		Do("tap MainController.SelectShare");
+		Assert.True(Printed("Share sheet: I beat 1 cowboys in #DueLito - My HighScore: 120"));
+	}
+
+	[Theory]
+	[InlineData("SelectPlayerButton", "PlayerScreen", "secondMusic")]
+	[InlineData("SelectLoneRangerButton", "LoneRangerMapScreen", "loneRangerMusic")]
+	[InlineData("SelectTourneyButton", "MultiTournamentScreen", "mainTheme")]
+	[InlineData("SelectPlayButton", "GameplayScreen", null)]
+	public void EachScreenPlaysItsSong(string button, string screen, string song)
+	{
+		StartAtMenu();
+		Assert.Equal("mainTheme", Music.clip.name);
+		Do("tap MainController." + button);
+		Wait(1);
+		Assert.Equal(screen, TopScreen());
+		Assert.Equal(song != null, Music.isPlaying);
+		Assert.Equal(song ?? Music.clip.name, Music.clip.name);
+	}
+}
