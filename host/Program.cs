@@ -26,5 +26,12 @@ public static class Program
 				Console.WriteLine(output);
 			}
 		}
+
+		// Answers from the services' threads (a sign-in, a save) still land, as the app keeps running.
+		for (int i = 0; i < 50; i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Step();
+		}
 	}
 }
