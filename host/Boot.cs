@@ -51,8 +51,9 @@ public static class Boot
 	}
 
 	/// <summary>
-	/// Array sizes the jobs need: one face and colour flag a character, one tournament slot an
-	/// opponent, the solo map's worlds and levels and the three result stars.
+	/// What the scenes held that blank placeholders lack: the array sizes the jobs need (one face a
+	/// character, one ladder slot an opponent, the solo map's pages and levels, the wheel's slices
+	/// ...), the panels that start hidden and the wheel's curve.
 	/// </summary>
 	static void Prepare(Component c)
 	{

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// `dotnet run --project host`: boots the game, then runs one typed command a line until `quit` or
-/// the end of input. One frame runs before each command; `wait S` is the only other way time
-/// passes. Debug.Log lines print as they happen.
+/// the end of input. One frame runs before each command and one after a tap, pause or resume;
+/// `wait S` runs more. Debug.Log lines print as they happen.
 /// </summary>
 public static class Program
 {

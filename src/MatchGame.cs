@@ -201,7 +201,7 @@ public class MatchGame
 
 	public void MoveToNextRound()
 	{
-		if (currentRound < rounds.Count - 1) currentRound++;
+		currentRound++;
 	}
 
 	public bool IsPlayerFinish(Player.Type type)
@@ -215,8 +215,6 @@ public class MatchGame
 	/// </summary>
 	public bool IsRightCircleForPlayer(CircleBoxType circle, Player.Type type, Mode gameMode)
 	{
-		if (IsPlayerFinish(type)) return false;
-
 		var next = CurrentMatchRound().circles[pInfo(type).data.index];
 
 		if (next == CircleBoxType.ANY) return true;

@@ -327,12 +327,9 @@ public class PlayerInfoController : MonoBehaviour
 		SavePlayerData();
 	}
 
-	/// <summary>
-	/// Never goes below zero.
-	/// </summary>
 	public void RemoveCoins(int coins)
 	{
-		playerData.info.coins = (ObscuredInt)Mathf.Max(0, GetCoins() - coins);
+		playerData.info.coins = (ObscuredInt)(GetCoins() - coins);
 		SavePlayerData();
 	}
 

@@ -53,15 +53,8 @@ public class StoreController : MonoBehaviour
 		BuyItem (Array.Find (NPSettings.Billing.Products, p => p.ProductIdentifier == noAdsProductId));
 	}
 
-	/// <summary>
-	/// Without a product there is nothing to buy, so the purchase fails at once.
-	/// </summary>
 	public void BuyItem(BillingProduct product)
 	{
-		if (product == null) {
-			OnDidFinishProductPurchase (null);
-			return;
-		}
 		NPBinding.Billing.BuyProduct (product);
 	}
 
@@ -106,7 +99,7 @@ public class StoreController : MonoBehaviour
 
 	private void OnDidFinishProductPurchase(BillingTransaction transaction)
 	{
-		bool completed = transaction != null && transaction.TransactionState == eBillingTransactionState.PURCHASED;
+		bool completed = transaction.TransactionState == eBillingTransactionState.PURCHASED;
 
 		if (completed) {
 			Deliver (transaction.ProductIdentifier);

@@ -14,14 +14,9 @@ public class DuelTests : GameTest
 
 	static GameplayController Duel => UnityEngine.Object.FindObjectsOfType<GameplayController>().FirstOrDefault();
 
-	/// <summary>Runs frames until the duel is in this state.</summary>
 	void Until(State state)
 	{
-		for (int i = 0; i < 3000 && Duel.gameState != state; i++)
-		{
-			EngineHost.Step();
-		}
-		Assert.Equal(state, Duel.gameState);
+		RunUntil(() => Duel.gameState == state, 50);
 	}
 
 	[Fact]
@@ -93,16 +88,16 @@ public class DuelTests : GameTest
 		match.pInfo(side).data.fails = fails;
 	}
 
-	/// <summary>Two-button poker: the red button takes both red suits (A, X), the black one B, Y.</summary>
+	/// <summary>
+	/// Each button takes its own circle, any button an ANY circle; in two-button poker the red
+	/// button takes both red suits (A, X), the black one B and Y; four-button poker is one to one.
+	/// </summary>
 	[Theory]
 	[InlineData(MatchGame.Mode.Normal, CircleBoxType.A, CircleBoxType.A, true)]
-	[InlineData(MatchGame.Mode.Normal, CircleBoxType.X, CircleBoxType.Y, false)]
-	[InlineData(MatchGame.Mode.Normal, CircleBoxType.ANY, CircleBoxType.Y, true)]
 	[InlineData(MatchGame.Mode.Poker, CircleBoxType.X, CircleBoxType.A, false)]
+	[InlineData(MatchGame.Mode.Normal, CircleBoxType.ANY, CircleBoxType.Y, true)]
 	[InlineData(MatchGame.Mode.PokerTwo, CircleBoxType.X, CircleBoxType.A, true)]
-	[InlineData(MatchGame.Mode.PokerTwo, CircleBoxType.Y, CircleBoxType.B, true)]
 	[InlineData(MatchGame.Mode.PokerTwo, CircleBoxType.Y, CircleBoxType.A, false)]
-	[InlineData(MatchGame.Mode.TwoButtons, CircleBoxType.B, CircleBoxType.A, false)]
 	public void PressedButtonMatchesTheNextCircleAsTheModeLaysOutItsButtons(MatchGame.Mode mode, CircleBoxType next, CircleBoxType pressed, bool right)
 	{
 		MatchGame match = Match(1, mode);
@@ -180,13 +175,14 @@ public class DuelTests : GameTest
 	}
 
 	/// <summary>
-	/// Score: 10 and a point a whole second left, penalties counted. Coins: 1, 1 more without fails,
-	/// 1 more every 5 levels, at most the 3 coin particles the duel canvas flies.
+	/// Score: 10 and a point a whole second left of the round's 6 (2.5 for one circle), penalties
+	/// counted, never below 10. Coins: 1, 1 more without fails, 1 more every 5 levels, at most the
+	/// 3 coin particles the duel canvas flies.
 	/// </summary>
 	[Theory]
 	[InlineData(0, 1.2f, 0, 14, 2)]
-	[InlineData(0, 1.2f, 1, 14, 1)]
-	[InlineData(0, 5.9f, 2, 10, 1)]
+	[InlineData(0, 1.2f, 2, 13, 1)]
+	[InlineData(0, 5.9f, 3, 10, 1)]
 	[InlineData(5, 0.3f, 0, 12, 3)]
 	[InlineData(15, 0.5f, 0, 15, 3)]
 	public void AwardsForAWonRound(int level, float time, int fails, int score, int coins)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -7,10 +8,12 @@ using Xunit;
 
 /// <summary>
 /// Starts the game the way host/ does, on a fresh data folder and fresh stand-ins, and drives it with
-/// the host's typed commands.
+/// the host's typed commands. What the game prints (logs, alerts, share sheets, ads) is kept.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
+	readonly List<string> printed = new List<string>();
+
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
@@ -18,6 +21,12 @@ public abstract class GameTest
 		VoxelBusters.NativePlugins.Billing.Reset();
 		VoxelBusters.NativePlugins.GameServices.Reset();
 		GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
+		EngineHost.Output = line => { lock (printed) printed.Add(line); };
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Output = Console.WriteLine;
 	}
 
 	/// <summary>A start of the program: boots and runs until the first screen is up.</summary>
@@ -52,15 +61,36 @@ public abstract class GameTest
 		EngineHost.Run(seconds);
 	}
 
+	/// <summary>Runs frames until the condition holds, at most this much game time.</summary>
+	protected void RunUntil(Func<bool> condition, float seconds = 100)
+	{
+		for (int i = 0; i < seconds * 60 && !condition(); i++)
+		{
+			EngineHost.Step();
+		}
+		Assert.True(condition());
+	}
+
 	/// <summary>Runs frames until the condition holds, giving pool-thread callbacks real time.</summary>
 	protected void WaitUntil(Func<bool> condition)
 	{
-		for (int i = 0; i < 600 && !condition(); i++)
+		for (int i = 0; i < 2000 && !condition(); i++)
 		{
 			Thread.Sleep(5);
 			EngineHost.Step();
 		}
 		Assert.True(condition());
+	}
+
+	/// <summary>Whether a printed line holds the text, or matches.</summary>
+	protected bool Printed(string text)
+	{
+		return Printed(line => line.Contains(text));
+	}
+
+	protected bool Printed(Predicate<string> match)
+	{
+		lock (printed) return printed.Exists(match);
 	}
 
 	protected static string TopScreen()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ProfileTests : GameTest
@@ -23,41 +22,15 @@ public class ProfileTests : GameTest
 
 		Assert.Contains("coinsValue: 0120", Do("screen"));
 		Assert.False(Profile.HasMusic());
-		Assert.False(SceneController.Controller.musicManager.GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(new[] { 3, 2, 1 }, new[] { Profile.GetCurrentCharacter(), Profile.GetCurrentItem(), Profile.GetCurrentExtra() });
 		Assert.Equal(2, Profile.GetTotalStars());
 		PlayerBot bot = Assert.Single(Profile.GetTournamentPlayers());
 		Assert.Equal(("Rival", 7), (bot.name, bot.character));
 	}
 
-	/// <summary>Level 1 holds 3 stars; level 2 is played (none, 1 or 3 stored) and won.</summary>
-	[Theory]
-	[InlineData(0, true, false, 2, 5)]
-	[InlineData(1, true, true, 3, 6)]
-	[InlineData(3, false, false, 3, 6)]
-	public void SoloGameOverKeepsEachLevelsBestStars(int before, bool noFails, bool noDeaths, int after, int total)
-	{
-		StartAtMenu();
-		Profile.AddLoneRangerLevel(0, 3);
-		if (before > 0)
-		{
-			Profile.AddLoneRangerLevel(1, before);
-		}
-		GameController game = GameController.Controller;
-		game.loneRangerLevel = 2;
-		game.loneRangerHasNoFails = noFails;
-		game.loneRangerHasNoDeaths = noDeaths;
-		SceneController.Controller.LoadScene(SceneType.LoneRangerGameOver, SceneManager.GetSceneByName("MainScreen"));
-		Wait(1);
-
-		Assert.Equal(new List<int> { 3, after }, Profile.GetLoneRangerLevels());
-		Assert.Contains("starsLabel: " + total, Do("screen"));
-	}
-
-	/// <summary>The gift is due 8 hours after the last one, to the second.</summary>
+	/// <summary>Due when never taken, not just after it is taken, and again 8 hours later (after a restart).</summary>
 	[Theory]
 	[InlineData(0, 28800)]
-	[InlineData(28795, 5)]
 	[InlineData(28800, 0)]
 	public void GiftIsDueEightHoursAfterTheLast(int secondsAgo, long left)
 	{

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Xunit;
 
 public class RevengeTests : DuelTest
@@ -8,9 +6,9 @@ public class RevengeTests : DuelTest
 
 	static PlayerBot Beaten => new PlayerBot("BOT", "rival", 7, 2, 1, 0);
 
-	/// <summary>A revenge shows an hour after the won duel, also after a restart, until it is reset.</summary>
+	/// <summary>A revenge shows an hour after the won duel, also after a restart, until it is refused.</summary>
 	[Fact]
-	public void ARevengeIsDueAnHourAfterTheWinUntilReset()
+	public void ARevengeIsDueAnHourAfterTheWinUntilRefused()
 	{
 		StartAtMenu();
 		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.SixPistols);
@@ -23,7 +21,8 @@ public class RevengeTests : DuelTest
 		Assert.Equal((4, (int)RevengeMode.SixPistols), (Player.GetRevengeLevel(), Player.GetRevengeMode()));
 		Assert.Contains("messageLabel: rival wants a revenge duel!", Do("screen"));
 
-		Revenge.ResetRevenge();
+		Do("tap RevengePanel.SelectRefuseButton");
+		Assert.False(Revenge.HasRevenge());
 		Start();
 		Assert.False(Revenge.HasRevenge());
 		Assert.DoesNotContain("rival", Do("screen"));
@@ -44,10 +43,10 @@ public class RevengeTests : DuelTest
 		Wait(1);
 
 		Assert.Equal("RevengeGameplayScreen", TopScreen());
-		WaitUntil(() => Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("ranking/scores/" + Player.GetUserAuthId()).GetValueAsync().Result.Exists);
 		Duel("RevengeGameplayController", win);
 		Wait(1);
 		Assert.Equal("MainScreen", TopScreen());
+		WaitUntil(() => Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("ranking/scores/" + Player.GetUserAuthId()).GetValueAsync().Result.Exists);
 		Assert.Contains("resultLabel: " + result, Do("screen"));
 		Assert.Equal(prize, Player.GetCoins());
 
@@ -56,19 +55,6 @@ public class RevengeTests : DuelTest
 		Start();
 		Assert.Equal(prize, Player.GetCoins());
 		Assert.False(Revenge.HasRevenge());
-	}
-
-	[Fact]
-	public void ARefusedRevengeIsDropped()
-	{
-		StartAtMenu();
-		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.Endless);
-		Player.SetRevengeTimeToShow(0);
-		Start();
-		Do("tap RevengePanel.SelectRefuseButton");
-
-		Assert.False(Revenge.HasRevenge());
-		Assert.DoesNotContain("rival", Do("screen"));
 	}
 
 	/// <summary>A finished tournament asks about notifications until the player answers once.</summary>
@@ -84,11 +70,8 @@ public class RevengeTests : DuelTest
 		Do("tap ContinuePanel.SelectCancelButton");
 		Assert.True(Revenge.ShouldShowRevengeAlert());
 
-		List<string> printed = new List<string>();
-		UnityEngine.EngineHost.Output += printed.Add;
 		Do("tap RevengeNotificationsPanel." + button);
-		UnityEngine.EngineHost.Output -= printed.Add;
 		Assert.False(Revenge.ShouldShowRevengeAlert());
-		Assert.Equal(asked, printed.Exists(line => line.StartsWith("Notification permission asked")));
+		Assert.Equal(asked, Printed("Notification permission asked"));
 	}
 }

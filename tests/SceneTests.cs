@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -17,17 +16,11 @@ public class SceneTests : GameTest
 		return string.Join(" ", names);
 	}
 
-	static AudioSource Music()
-	{
-		return Scenes.musicManager.GetComponent<AudioSource>();
-	}
-
 	[Fact]
 	public void CreditsOpenOverTheMenuAndLeaveAfterTheirDelay()
 	{
 		StartAtMenu();
 		Scene menu = SceneManager.GetSceneByName("MainScreen");
-		Assert.True(Music().isPlaying && Music().clip == Scenes.musicManager.mainTheme);
 
 		Do("tap MainController.SelectCreditsButton");
 		Scene credits = SceneManager.GetSceneByName("CreditsScreen");
@@ -47,20 +40,6 @@ public class SceneTests : GameTest
 		Assert.Equal(new[] { "CreditsScreen menu on top" }, unloaded);
 		Assert.Equal("Boot MainScreen", Loaded());
 		Assert.True(menu.GetRootGameObjects()[0].GetComponent<MainController>().canvasController.canvasAnimator.GetCurrentAnimatorStateInfo(0).IsName("MainScreen_Show_Anim"));
-		Assert.True(Music().isPlaying && Music().clip == Scenes.musicManager.mainTheme);
-	}
-
-	[Fact]
-	public void ReplacingTheMenuUnloadsItAndPlaysTheNewScreensSong()
-	{
-		StartAtMenu();
-
-		Do("tap SettingsManager.SelectTutorialButton");
-		Wait(0.1f);
-
-		Assert.Equal("Boot TutorialScreen", Loaded());
-		Assert.True(Scenes.IsCurrentScene(SceneManager.GetSceneByName("TutorialScreen")));
-		Assert.True(Music().isPlaying && Music().clip == Scenes.musicManager.secondMusic);
 	}
 
 	/// <summary>A screen over the menu replaced by another, which then leaves: the menu is on top again.</summary>

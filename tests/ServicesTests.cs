@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
@@ -7,36 +5,16 @@ using Xunit;
 /// <summary>
 /// Sign-in, scores and leaderboards, ads, settings, sharing and music, through the service stand-ins.
 /// </summary>
-public class ServicesTests : GameTest, IDisposable
+public class ServicesTests : GameTest
 {
-	readonly List<string> printed = new List<string>();
-
 	static PlayerInfoController Player => PlayerInfoController.Controller;
 
 	static AudioSource Music => SceneController.Controller.musicManager.GetComponent<AudioSource>();
 
-	public ServicesTests()
-	{
-		EngineHost.Output = line => { lock (printed) printed.Add(line); };
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Output = Console.WriteLine;
-	}
-
-	bool Printed(string text)
-	{
-		lock (printed) return printed.Exists(line => line.Contains(text));
-	}
-
 	void WaitForScreen(string screen)
 	{
-		for (int i = 0; i < 90 && TopScreen() != screen; i++)
-		{
-			Wait(1);
-		}
-		Assert.Equal(screen, TopScreen());
+		RunUntil(() => TopScreen() == screen, 90);
+		Wait(1);
 	}
 
 	/// <summary>Taps the player's circles in the order the duel shows them until the duel ends.</summary>
@@ -119,22 +97,9 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(Music.isPlaying);
 	}
 
+	/// <summary>Each switch shows and keeps its state; the sync shows the loading panel until the profile is stored.</summary>
 	[Fact]
-	public void PrizePanelVideoRewardsCoins()
-	{
-		StartAtMenu();
-		Do("tap MainController.SelectPlayButton");
-		WaitForScreen("GameOverScreen");
-		int coins = Player.GetCoins();
-
-		Do("tap GameOverCanvasController.SelectVideoAdButton");
-		Wait(3);
-		Assert.True(Printed("Ad: rewarded video shown"));
-		Assert.InRange(Player.GetCoins() - coins, 50, 79);
-	}
-
-	[Fact]
-	public void SettingsSwitchShowTheirStateAndAreKept()
+	public void SettingsSwitchShowTheirStateAndAreKeptAndSyncStoresTheProfile()
 	{
 		StartAtMenu();
 		SettingsManager settings = UnityEngine.Object.FindObjectsOfType<SettingsManager>()[0];
@@ -152,19 +117,17 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal((false, false, false, false), (Player.HasMusic(), Player.HasSFX(), Player.HasVibration(), Player.HasNotifications()));
 		Do("tap SettingsManager.SelectMusicButton");
 		Assert.True(Music.isPlaying);
-	}
 
-	[Fact]
-	public async System.Threading.Tasks.Task CloudSyncShowsLoadingThenStoresTheProfile()
-	{
-		StartAtMenu();
+		// The answer comes from a pool thread: the panel is read when it lands, before it closes.
 		MainCanvasController menu = UnityEngine.Object.FindObjectsOfType<MainCanvasController>()[0];
+		bool shown = false;
+		UnityEngine.Events.UnityAction<bool> listener = success => shown = success && menu.loadingPanel.gameObject.activeSelf;
+		GameController.CloudSyncDataDidFinish += listener;
 		Do("tap SettingsManager.SelectSyncCloudButton");
-		Assert.True(menu.loadingPanel.gameObject.activeSelf);
-
 		WaitUntil(() => !menu.loadingPanel.gameObject.activeSelf);
-		var stored = await Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(Player.GetUserAuthId()).Child("name").GetValueAsync();
-		Assert.Equal("Player", stored.Value);
+		GameController.CloudSyncDataDidFinish -= listener;
+		Assert.True(shown);
+		Assert.Equal("Player", Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(Player.GetUserAuthId()).Child("name").GetValueAsync().Result.Value);
 		Assert.False(Printed("Alert:"));
 	}
 

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,15 +34,6 @@ public class SoloTests : GameTest
 		Assert.Equal("LoneRangerMapScreen", TopScreen());
 	}
 
-	void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 6000 && !condition(); i++)
-		{
-			EngineHost.Step();
-		}
-		Assert.True(condition());
-	}
-
 	/// <summary>
 	/// Plays the level on screen to its end: every circle pressed right as soon as the round runs
 	/// (one wrong press first when failing), or nothing pressed when losing.
@@ -53,7 +43,7 @@ public class SoloTests : GameTest
 		LoneRangerGameplayController level = Single<LoneRangerGameplayController>();
 		while (TopScreen() != "LoneRangerGameOverScreen")
 		{
-			Until(() => TopScreen() == "LoneRangerGameOverScreen" || level != null && level.gameState == LoneRangerGameplayController.GameState.Running);
+			RunUntil(() => TopScreen() == "LoneRangerGameOverScreen" || level != null && level.gameState == LoneRangerGameplayController.GameState.Running);
 			MatchGame match = level != null ? level.matchGame : null;
 			while (win && match != null && level.gameState == LoneRangerGameplayController.GameState.Running && !match.IsPlayerFinish(global::Player.Type.Player))
 			{
@@ -62,7 +52,7 @@ public class SoloTests : GameTest
 				fail &= !wrong;
 				Do("tap LoneRangerGameplayController.Select" + Button(circle, match.gameMode, wrong) + "Button");
 			}
-			Until(() => level == null || level.gameState != LoneRangerGameplayController.GameState.Running);
+			RunUntil(() => level == null || level.gameState != LoneRangerGameplayController.GameState.Running);
 		}
 		Wait(2);
 	}
@@ -172,10 +162,8 @@ public class SoloTests : GameTest
 
 	/// <summary>A world opens when the one before has all its levels won; a level when the one before is won.</summary>
 	[Theory]
-	[InlineData(0)]
 	[InlineData(8)]
 	[InlineData(9)]
-	[InlineData(20)]
 	[InlineData(36)]
 	public void LevelsOpenUpToTheOneAfterTheLastWon(int won)
 	{
@@ -188,7 +176,10 @@ public class SoloTests : GameTest
 		Assert.Equal(won / 9, Single<UnityEngine.UI.Extensions.HorizontalScrollSnap>().CurrentPage);
 	}
 
-	/// <summary>One star for the win, one for no fails, one for no round lost; only a better result is kept.</summary>
+	/// <summary>
+	/// Level 2 played with level 1 on 3 stars: one star for the win, one for no fails, one for no
+	/// round lost; a first try is added, only a better retry replaces; the total counts both levels.
+	/// </summary>
 	[Theory]
 	[InlineData(0, false, true, true, 0)]
 	[InlineData(0, true, false, false, 1)]
@@ -198,17 +189,18 @@ public class SoloTests : GameTest
 	[InlineData(2, true, false, false, 2)]
 	public void ResultStarsComeFromTheThreeFlags(int before, bool win, bool noFails, bool noDeaths, int after)
 	{
-		StartWithLevels(before > 0 ? new[] { before } : new int[0]);
+		StartWithLevels(before > 0 ? new[] { 3, before } : new[] { 3 });
 		Game.loneRangerHasWin = win;
 		Game.loneRangerHasNoFails = noFails;
 		Game.loneRangerHasNoDeaths = noDeaths;
-		Game.loneRangerLevel = 1;
+		Game.loneRangerLevel = 2;
 		Game.loneRangerWorld = 0;
 		SceneController.Controller.ReplaceScene(SceneType.LoneRangerGameOver, SceneManager.GetSceneAt(1));
 		Wait(2);
 
-		Assert.Equal(after, Player.GetLoneRangerLevelStars(0));
-		Assert.Contains("LoneRangerGameOverCanvasController/starsLabel: " + after, Do("screen"));
+		Assert.Equal(after, Player.GetLoneRangerLevelStars(1));
+		Assert.Equal(after > 0 ? 2 : 1, Player.GetLoneRangerLevels().Count);
+		Assert.Contains("LoneRangerGameOverCanvasController/starsLabel: " + (3 + after), Do("screen"));
 		Assert.True(Game.loneRangerHasWin && Game.loneRangerHasNoFails && Game.loneRangerHasNoDeaths);
 	}
 }

@@ -20,12 +20,18 @@ public class StoreTests : GameTest
 		Do("tap HorizontalScrollSnap.GoToScreen " + page);
 	}
 
+	/// <summary>Back leaves the saved character; choosing an unlocked one saves it and the menu shows it.</summary>
 	[Fact]
 	public void ChoosingAnUnlockedCharacterSavesItAndTheMenuShowsIt()
 	{
 		StartAtMenu();
 		Player.UnlockCharacter(3);
 		Player.GetCharacters()[3].level = 500;
+		OpenPlayerPage(3);
+		Do("tap PlayerScreenManager.SelectBackButton");
+		Wait(1);
+		Assert.Equal(("MainScreen", 0), (TopScreen(), Player.GetCurrentCharacter()));
+
 		OpenPlayerPage(40);
 		Assert.Contains("starsButtonPanel: 24", Do("screen"));
 		Do("tap HorizontalScrollSnap.GoToScreen 3");
@@ -43,26 +49,14 @@ public class StoreTests : GameTest
 		Assert.Equal((3, 1, 1), (Player.GetCurrentCharacter(), Player.GetCurrentItem(), Player.GetCurrentExtra()));
 	}
 
-	[Fact]
-	public void BackLeavesTheSavedCharacter()
-	{
-		StartAtMenu();
-		Player.UnlockCharacter(3);
-		OpenPlayerPage(3);
-		Do("tap PlayerScreenManager.SelectBackButton");
-		Wait(1);
-
-		Assert.Equal("MainScreen", TopScreen());
-		Assert.Equal(0, Player.GetCurrentCharacter());
-	}
-
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
 	public void BuyingACharacterUnlocksItOnlyWhenPaid(bool paid)
 	{
 		StartAtMenu();
-		if (paid) {
+		if (paid)
+		{
 			Billing.SetBoughtForTest("character5");
 		}
 		OpenPlayerPage(5);
@@ -75,7 +69,8 @@ public class StoreTests : GameTest
 		Assert.DoesNotContain("PlayerScreenManager/loadingPanel", screen);
 		Assert.Equal(!paid, screen.Contains("lockButtonPanel"));
 		Assert.Equal(paid, Player.IsCharacterUnlocked(5));
-		if (paid) {
+		if (paid)
+		{
 			Do("tap PlayerScreenManager.SelectPlayerButton");
 			Assert.Equal(5, Player.GetCurrentCharacter());
 		}
@@ -87,7 +82,8 @@ public class StoreTests : GameTest
 	public void BuyingNoAdsRemovesAdsOnlyWhenPaid(bool paid)
 	{
 		StartAtMenu();
-		if (paid) {
+		if (paid)
+		{
 			Billing.SetBoughtForTest("noads");
 		}
 		Do("tap MainController.SelectNoAds");
@@ -105,7 +101,8 @@ public class StoreTests : GameTest
 	public void RestoreGivesBackWhatWasBought(bool bought)
 	{
 		StartAtMenu();
-		if (bought) {
+		if (bought)
+		{
 			Billing.SetBoughtForTest("noads");
 			Billing.SetBoughtForTest("character7");
 		}

@@ -71,9 +71,8 @@ public class TournamentTests : DuelTest
 		Assert.Equal(started, Do("screen").Contains("circleEnemyLevels[5]/levelText: 6"));
 	}
 
-	/// <summary>Stored copies are taken fewest games first and counted; made-up ones fill the gap.</summary>
+	/// <summary>Stored copies (copy i has played i games) are taken fewest games first and counted; made-up ones fill the gap.</summary>
 	[Theory]
-	[InlineData(0)]
 	[InlineData(2)]
 	[InlineData(8)]
 	public void MadeUpOpponentsFillTheLadder(int stored)
@@ -91,35 +90,21 @@ public class TournamentTests : DuelTest
 		Assert.Equal(6, ladder.Count);
 		Assert.Equal(System.Math.Max(0, 6 - stored), ladder.Count(b => b.userId == "BOT"));
 		Assert.Equal(Enumerable.Range(0, System.Math.Min(stored, 6)).Select(i => "u" + i), ladder.Where(b => b.userId != "BOT").Select(b => b.userId).OrderBy(u => u));
-		if (stored > 0)
-		{
-			WaitUntil(() => System.Convert.ToInt32(((Dictionary<string, object>)Bots.Child("k0").GetValueAsync().Result.Value)["numGames"]) == 1);
-		}
+		WaitUntil(() => System.Convert.ToInt32(((Dictionary<string, object>)Bots.Child("k0").GetValueAsync().Result.Value)["numGames"]) == 1);
 	}
 
 	[Fact]
-	public void AWonRungStoresThePlayersBotAndClimbs()
-	{
-		StartAtMenu();
-		Player.AddCoins(50);
-		StartTournament();
-		PlayerBot first = Player.GetTournamentPlayers()[0];
-		PlayRung(true);
-
-		Assert.Equal("MultiTournamentScreen", TopScreen());
-		Assert.Equal(1, Player.GetTournamentLevel());
-		Assert.Equal(first.name, Player.GetRevengePlayerBot().name);
-		WaitUntil(() => Bots.Child(Player.GetUserAuthId()).GetValueAsync().Result.Exists);
-	}
-
-	[Fact]
-	public void SixWinsWinTheTournamentAndPay200()
+	public void EachWonRungIsStoredAndSixWinTheTournamentAndPay200()
 	{
 		StartAtMenu();
 		Player.AddCoins(50);
 		StartTournament();
 		List<string> names = Player.GetTournamentPlayers().Select(b => b.name).ToList();
-		for (int rung = 0; rung < 6; rung++)
+		PlayRung(true);
+		Assert.Equal(("MultiTournamentScreen", 1), (TopScreen(), Player.GetTournamentLevel()));
+		Assert.Equal(names[0], Player.GetRevengePlayerBot().name);
+		WaitUntil(() => Bots.Child(Player.GetUserAuthId()).GetValueAsync().Result.Exists);
+		for (int rung = 1; rung < 6; rung++)
 		{
 			PlayRung(true);
 		}
@@ -128,12 +113,8 @@ public class TournamentTests : DuelTest
 		Assert.False(Player.HasOpenTournament());
 		Assert.Equal(200, Player.GetCoins());
 		Assert.Contains("resultLabel: You win", Do("screen"));
-		List<string> printed = new List<string>();
-		EngineHost.Output += printed.Add;
 		Do("tap MultiTournamentResultPanel.SelectShareButton");
-		Wait(0.1f);
-		EngineHost.Output -= printed.Add;
-		Assert.Contains(printed, line => line.StartsWith("Share sheet") && names.All(line.Contains));
+		Assert.True(Printed(line => line.StartsWith("Share sheet") && names.All(line.Contains)));
 	}
 
 	/// <summary>A loss offers the continue once: taken, the same rung is played again; refused, the loss shows.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -10,15 +9,6 @@ public class VersusTests : GameTest
 	static VersusGameplayController Versus => UnityEngine.Object.FindObjectsOfType<VersusGameplayController>()[0];
 
 	static MatchGame Match => Versus.matchGame;
-
-	void WaitFor(Func<bool> condition)
-	{
-		for (int i = 0; i < 200 && !condition(); i++)
-		{
-			Wait(0.1f);
-		}
-		Assert.True(condition());
-	}
 
 	void Tap(string side, CircleBoxType circle)
 	{
@@ -32,7 +22,7 @@ public class VersusTests : GameTest
 	/// </summary>
 	MatchRound PlayRound(string first = null, string second = null, bool firstFails = false)
 	{
-		WaitFor(() => Versus.gameState == VersusGameplayController.GameState.Running);
+		RunUntil(() => Versus.gameState == VersusGameplayController.GameState.Running);
 		MatchRound round = Match.CurrentMatchRound();
 		var circles = round.circles;
 		int wrongAt = firstFails ? circles.FindIndex(c => c != CircleBoxType.ANY) : -1;
@@ -47,7 +37,7 @@ public class VersusTests : GameTest
 				Tap(side, circles[i]);
 			}
 		}
-		WaitFor(() => Versus.gameState >= VersusGameplayController.GameState.NextRound);
+		RunUntil(() => Versus.gameState >= VersusGameplayController.GameState.NextRound);
 		return round;
 	}
 
@@ -75,7 +65,7 @@ public class VersusTests : GameTest
 		Assert.Equal((1, 1), (Match.playerInfo.data.numWins, Match.enemyInfo.data.numWins));
 		PlayRound("Enemy", "");
 
-		WaitFor(() => TopScreen() == "VersusGameOverScreen");
+		RunUntil(() => TopScreen() == "VersusGameOverScreen");
 		string screen = Do("screen");
 		Assert.Contains("winnerText: " + LocalizationManager.instance.GetLocalizedValue("vsgameover_lose"), screen);
 		Assert.Contains("winnerEnemyText: " + LocalizationManager.instance.GetLocalizedValue("vsgameover_win"), screen);
@@ -101,7 +91,7 @@ public class VersusTests : GameTest
 		PlayRound("", "Enemy");
 
 		MatchRound second = PlayRound(drawn ? null : "Enemy");
-		WaitFor(() => Versus.gameState == VersusGameplayController.GameState.Running);
+		RunUntil(() => Versus.gameState == VersusGameplayController.GameState.Running);
 
 		Assert.Equal((1, drawn ? 0 : 1), (Match.playerInfo.data.numWins, Match.enemyInfo.data.numWins));
 		Assert.Equal(drawn, Match.CurrentMatchRound() == second);

@@ -10,7 +10,7 @@ namespace CodeStage.AntiCheat.Detectors
 		public enum ErrorKind { NoError }
 
 		static TimeCheatingDetector instance;
-		public static TimeCheatingDetector Instance => instance ?? (instance = new TimeCheatingDetector());
+		public static TimeCheatingDetector Instance { get { return instance ?? (instance = new TimeCheatingDetector()); } }
 
 		/// <summary>Kept only; no server is asked.</summary>
 		public string timeServer;
@@ -31,11 +31,8 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			DateTime online = DateTime.UtcNow;
 			DateTime local = DateTime.Now.ToUniversalTime();
-			if (Math.Abs((online - local).TotalMinutes) > WrongTimeThreshold) {
-				detected?.Invoke();
-			} else {
-				passed?.Invoke();
-			}
+			if (Math.Abs((online - local).TotalMinutes) > WrongTimeThreshold) detected?.Invoke();
+			else passed?.Invoke();
 		}
 	}
 }

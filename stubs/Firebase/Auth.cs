@@ -11,7 +11,7 @@ namespace Firebase.Auth
 	{
 		public string UserId { get; }
 		/// <summary>Empty: email accounts have no display name.</summary>
-		public string DisplayName => "";
+		public string DisplayName { get { return ""; } }
 
 		internal FirebaseUser(string userId) { UserId = userId; }
 	}
@@ -22,19 +22,17 @@ namespace Firebase.Auth
 
 		public FirebaseUser CurrentUser
 		{
-			get {
-				lock (Store.Lock) {
-					return Store.Data.TryGetValue("currentUser", out object email) ? User((string)email) : null;
-				}
+			get
+			{
+				lock (Store.Lock) return Store.Data.TryGetValue("currentUser", out object email) ? User((string)email) : null;
 			}
 		}
 
 		public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password)
 		{
-			lock (Store.Lock) {
-				if (Accounts().ContainsKey(email)) {
-					return Task.FromException<FirebaseUser>(new Exception("The email address is already in use by another account."));
-				}
+			lock (Store.Lock)
+			{
+				if (Accounts().ContainsKey(email)) return Task.FromException<FirebaseUser>(new Exception("The email address is already in use by another account."));
 				Accounts()[email] = new Dictionary<string, object> { { "password", password }, { "uid", Guid.NewGuid().ToString("N").Substring(0, 28) } };
 				return SignedIn(email);
 			}
@@ -42,22 +40,17 @@ namespace Firebase.Auth
 
 		public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password)
 		{
-			lock (Store.Lock) {
-				if (!Accounts().TryGetValue(email, out object account)) {
-					return Task.FromException<FirebaseUser>(new Exception("There is no user record corresponding to this identifier."));
-				}
-				if ((string)((Dictionary<string, object>)account)["password"] != password) {
-					return Task.FromException<FirebaseUser>(new Exception("The password is invalid."));
-				}
+			lock (Store.Lock)
+			{
+				if (!Accounts().TryGetValue(email, out object account)) return Task.FromException<FirebaseUser>(new Exception("There is no user record corresponding to this identifier."));
+				if ((string)((Dictionary<string, object>)account)["password"] != password) return Task.FromException<FirebaseUser>(new Exception("The password is invalid."));
 				return SignedIn(email);
 			}
 		}
 
 		static Dictionary<string, object> Accounts()
 		{
-			if (!Store.Data.TryGetValue("accounts", out object accounts)) {
-				Store.Data["accounts"] = accounts = new Dictionary<string, object>();
-			}
+			if (!Store.Data.TryGetValue("accounts", out object accounts)) Store.Data["accounts"] = accounts = new Dictionary<string, object>();
 			return (Dictionary<string, object>)accounts;
 		}
 

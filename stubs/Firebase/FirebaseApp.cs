@@ -17,7 +17,7 @@ namespace Firebase
 	{
 		public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
 
-		public static Task<DependencyStatus> CheckAndFixDependenciesAsync() => Task.FromResult(DependencyStatus.Available);
+		public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
 
 		/// <summary>
 		/// Forgets what was read from the file, as a new start of the program would; the next use
@@ -25,9 +25,7 @@ namespace Firebase
 		/// </summary>
 		public static void Reset()
 		{
-			lock (Store.Lock) {
-				Store.Forget();
-			}
+			lock (Store.Lock) Store.Forget();
 		}
 	}
 
@@ -41,9 +39,11 @@ namespace Firebase
 		/// <summary>Top level: "accounts" (email to password and uid), "currentUser" (email), "database" (the tree).</summary>
 		internal static Dictionary<string, object> Data
 		{
-			get {
+			get
+			{
 				string path = Path.Combine(Application.persistentDataPath, "firebase.json");
-				if (data == null || path != file) {
+				if (data == null || path != file)
+				{
 					file = path;
 					data = File.Exists(path) ? (Dictionary<string, object>)FromJson(JsonDocument.Parse(File.ReadAllText(path)).RootElement) : new Dictionary<string, object>();
 				}
@@ -62,7 +62,8 @@ namespace Firebase
 		/// <summary>Numbers come back as long when whole, else double, as the real SDK gives them.</summary>
 		static object FromJson(JsonElement e)
 		{
-			switch (e.ValueKind) {
+			switch (e.ValueKind)
+			{
 				case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => FromJson(p.Value));
 				case JsonValueKind.String: return e.GetString();
 				case JsonValueKind.Number: return e.TryGetInt64(out long l) ? l : (object)e.GetDouble();

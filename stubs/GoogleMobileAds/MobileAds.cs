@@ -15,7 +15,7 @@ namespace GoogleMobileAds.Api
 	{
 		public class Builder
 		{
-			public AdRequest Build() => new AdRequest();
+			public AdRequest Build() { return new AdRequest(); }
 		}
 	}
 
@@ -31,13 +31,11 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request) { loaded = true; }
 
-		public bool IsLoaded() => loaded;
+		public bool IsLoaded() { return loaded; }
 
 		public void Show()
 		{
-			if (!loaded) {
-				return;
-			}
+			if (!loaded) return;
 			loaded = false;
 			EngineHost.Output("Ad: interstitial shown");
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
@@ -60,13 +58,11 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request, string adUnitId) { loaded = true; }
 
-		public bool IsLoaded() => loaded;
+		public bool IsLoaded() { return loaded; }
 
 		public void Show()
 		{
-			if (!loaded) {
-				return;
-			}
+			if (!loaded) return;
 			loaded = false;
 			EngineHost.Output("Ad: rewarded video shown");
 			OnAdRewarded?.Invoke(this, new Reward());

@@ -15,10 +15,9 @@ namespace Jacovone
 
 		void Update()
 		{
-			if (playing) {
-				currentPos = UnityEngine.Mathf.Min(1f, currentPos + UnityEngine.Time.deltaTime / Seconds);
-				playing = currentPos < 1f;
-			}
+			if (!playing) return;
+			currentPos = UnityEngine.Mathf.Min(1f, currentPos + UnityEngine.Time.deltaTime / Seconds);
+			playing = currentPos < 1f;
 		}
 	}
 }

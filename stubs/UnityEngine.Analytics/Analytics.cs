@@ -4,11 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) { }
 	}
 }
 
@@ -16,7 +14,7 @@ namespace UnityEngine
 {
 	public static class RemoteSettings
 	{
-		public static int GetInt(string key, int defaultValue = 0) => defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => defaultValue;
+		public static int GetInt(string key, int defaultValue = 0) { return defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return defaultValue; }
 	}
 }

@@ -36,9 +36,7 @@ namespace UnityEngine.UI.Extensions
 		/// <summary>Moves to a page that exists: change start, page changed, change end.</summary>
 		public void GoToScreen(int screenIndex)
 		{
-			if (screenIndex < 0 || screenIndex >= ChildObjects.Length) {
-				return;
-			}
+			if (screenIndex < 0 || screenIndex >= ChildObjects.Length) return;
 			OnSelectionChangeStartEvent.Invoke();
 			CurrentPage = screenIndex;
 			OnSelectionPageChangedEvent.Invoke(screenIndex);

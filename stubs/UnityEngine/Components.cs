@@ -1,7 +1,6 @@
-// Stand-in for Unity's engine: built-in components and assets (Camera, Animator, AudioSource, renderers,
+// Stands in for Unity's engine: built-in components and assets (Camera, Animator, AudioSource, renderers,
 // physics 2D, canvas, textures, fonts, curves). Nothing is drawn or simulated; state is only recorded.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -27,10 +26,7 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public static RenderTexture active;
 	}
-	public class Sprite : Object
-	{
-		public Texture2D texture;
-	}
+	public class Sprite : Object { }
 	public class AudioClip : Object
 	{
 		public float length = 1f;
@@ -57,17 +53,14 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A key with flat tangents, as Unity's Keyframe(time, value).</summary>
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
-	/// <summary>Hermite curve through its keys, clamped before the first and after the last.</summary>
+	/// <summary>Hermite curve through its keys (flat tangents), clamped before the first and after the last.</summary>
 	[Serializable]
 	public class AnimationCurve
 	{
@@ -83,16 +76,15 @@ namespace UnityEngine
 			int i = 0;
 			while (time > k[i + 1].time) i++;
 			Keyframe a = k[i], b = k[i + 1];
-			float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
-			return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * a.outTangent * dt + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * b.inTangent * dt;
+			float t = (time - a.time) / (b.time - a.time);
+			return a.value + (b.value - a.value) * t * t * (3 - 2 * t);
 		}
 	}
 
+	/// <summary>Nothing is drawn, so the keys' colours are not kept.</summary>
 	public struct GradientColorKey
 	{
-		public Color color;
-		public float time;
-		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+		public GradientColorKey(Color col, float time) { }
 	}
 	[Serializable]
 	public class Gradient
@@ -103,7 +95,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material = new Material();
-		public bool enabled = true;
 	}
 	public class SpriteRenderer : Renderer
 	{
@@ -141,7 +132,7 @@ namespace UnityEngine
 	}
 	public struct JointAngleLimits2D
 	{
-		public float min, max;
+		public float min;
 	}
 	public class HingeJoint2D : Behaviour
 	{
@@ -180,14 +171,11 @@ namespace UnityEngine
 		public bool IsName(string name) { return state == name; }
 	}
 
-	/// <summary>Records the state played and the parameters set.</summary>
+	/// <summary>Records the state played.</summary>
 	public class Animator : Behaviour
 	{
 		internal string state = "";
-		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { state = stateName; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
+		public void Play(string stateName) { state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
 	}
 
@@ -200,7 +188,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		bool paused;
 		public void Play() { isPlaying = true; paused = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 		public void Stop() { isPlaying = paused = false; }
 		public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
 		public void UnPause() { if (paused) Play(); }

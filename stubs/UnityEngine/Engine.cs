@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: the player loop (EngineHost), messages, Time, coroutines, Instantiate/Destroy
+// Stands in for Unity's engine: the player loop (EngineHost), messages, Time, coroutines, Instantiate/Destroy
 // and the placeholders that stand for what scenes and prefabs would have held.
 using System;
 using System.Collections;
@@ -25,7 +25,7 @@ namespace UnityEngine
 			Engine.building = null; Engine.prepare = null;
 			SceneManager.Clear(); SceneTable.scenes.Clear();
 			PlayerPrefs.values = null; Random.InitState(12345);
-			Camera.mainCamera = null; EventSystems.EventSystem.current = null;
+			Camera.mainCamera = null; EventSystems.EventSystem.instance = null;
 		}
 
 		/// <summary>One frame of 1/60 s: scene loads, Start, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
@@ -42,34 +42,19 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return (float)Engine.delta; } }
-		public static int frameCount { get { return Engine.frames; } }
 		public static float timeScale = 1f;
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForEndOfFrame { }
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		internal void Done() { isDone = true; }
-	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int frame;
@@ -214,7 +199,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + m.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = m, routine = routine };
+			Coroutine co = new Coroutine { owner = m };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
@@ -232,8 +217,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return frames > co.frame && now >= co.until - 1e-4;
 				case Coroutine c: return c.done;
-				case IEnumerator y: return !y.MoveNext();
-				case AsyncOperation a: return a.isDone;
 				default: return frames > co.frame;
 			}
 		}
@@ -254,7 +237,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { co.stack.Push(inner); continue; }
+				if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
 				co.wait = y;
 				co.frame = frames;
 				co.until = now + ((y as WaitForSeconds)?.seconds ?? 0f);
@@ -297,17 +280,9 @@ namespace UnityEngine
 
 		/// <summary>Instantiate: copies the object tree with its components and their serialized fields;
 		/// references inside the copied tree point at the copies.</summary>
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+		internal static GameObject Clone(GameObject src)
 		{
-			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				Object asset = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				asset.id = new Object().id;
-				asset.name = original.name + "(Clone)";
-				return asset;
-			}
+			if (!Object.Alive(src)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<(Component from, Component to)>();
 			batchDepth++;
@@ -322,9 +297,8 @@ namespace UnityEngine
 						f.SetValue(to, Copy(f.GetValue(from), map));
 				batch.Add(to);
 			}
-			if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
 			EndBatch();
-			return map[original];
+			return copy;
 		}
 
 		static GameObject CopyObject(GameObject s, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
@@ -332,7 +306,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(s.name) { tag = s.tag, placeholder = s.placeholder, active = s.activeSelf };
 			RectTransform from = (RectTransform)s.transform, to = (RectTransform)g.transform;
 			to.localPosition = from.localPosition; to.localScale = from.localScale; to.localRotation = from.localRotation;
-			to.sizeDelta = from.sizeDelta; to.pivot = from.pivot; to.offsetMax = from.offsetMax;
+			to.sizeDelta = from.sizeDelta; to.offsetMax = from.offsetMax;
 			map[s] = g;
 			map[from] = to;
 			if (parent != null) to.SetParent(parent, false);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: UnityEngine.Events (UnityAction, UnityEvent).
+// Stands in for Unity's engine: UnityEngine.Events (UnityAction, UnityEvent).
 using System;
 using System.Collections.Generic;
 
@@ -23,7 +23,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
 	}
 }

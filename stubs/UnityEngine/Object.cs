@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Object (with Unity's null semantics), GameObject, Component, Behaviour,
+// Stands in for Unity's engine: Object (with Unity's null semantics), GameObject, Component, Behaviour,
 // MonoBehaviour, Transform and RectTransform. Lifecycle, coroutines and scenes live in Engine.cs.
 using System;
 using System.Collections;
@@ -15,17 +15,15 @@ namespace UnityEngine
 		internal bool dead;
 		string objectName = "";
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		internal static bool Alive(Object o) { return (object)o != null && !o.dead; }
 		public static bool operator ==(Object a, Object b) { return Alive(a) ? ReferenceEquals(a, b) : !Alive(b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return Alive(o); }
 		public override bool Equals(object o) { return o is Object x ? this == x : o == null && !Alive(this); }
 		public override int GetHashCode() { return id; }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false); }
+		/// <summary>Clones a GameObject (the only kind the scripts instantiate).</summary>
+		public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Engine.Clone((GameObject)(Object)original); }
 
 		/// <summary>Destroys at the end of the frame (or after t seconds of game time).</summary>
 		public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) Engine.pendingDestroys.Add((obj, Time.time + t)); }
@@ -40,10 +38,9 @@ namespace UnityEngine
 			g.sceneData.roots.Add(g);
 		}
 
-		/// <summary>Active objects (components, or GameObjects) of the type, in creation order.</summary>
+		/// <summary>Components of the type on active objects, in creation order.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			if (type == typeof(GameObject)) return Engine.objects.Where(g => g.activeInHierarchy).ToArray();
 			return Engine.components.Where(c => type.IsInstanceOfType(c) && !c.dead && c.gameObject.activeInHierarchy).ToArray();
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -59,7 +56,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new RectTransform();
@@ -68,10 +65,8 @@ namespace UnityEngine
 			sceneData = Engine.building ?? SceneManager.Active;
 			sceneData.roots.Add(this);
 			Engine.objects.Add(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Scene scene { get { return new Scene(transform.root.gameObject.sceneData); } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
@@ -107,13 +102,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			foreach (GameObject g in Engine.Tree(this))
-				if (includeInactive || g.activeInHierarchy) list.AddRange(g.comps.OfType<T>());
-			return list.ToArray();
-		}
 
 		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
 	}
@@ -125,10 +113,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component
@@ -145,7 +131,6 @@ namespace UnityEngine
 				if (awoken && go.activeInHierarchy) Engine.SetLive(this, value);
 			}
 		}
-		public bool isActiveAndEnabled { get { return live; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -154,8 +139,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class Transform : Component
@@ -174,7 +157,6 @@ namespace UnityEngine
 			get { return parentT == null ? localPosition : parentT.position + localPosition; }
 			set { localPosition = parentT == null ? value : value - parentT.position; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
@@ -211,7 +193,7 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f), offsetMax;
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 offsetMax;
+		public Rect rect { get { return new Rect(0f, 0f, sizeDelta.x, sizeDelta.y); } }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: scenes (UnityEngine.SceneManagement). A scene is built from the host's
+// Stands in for Unity's engine: scenes (UnityEngine.SceneManagement). A scene is built from the host's
 // SceneTable: one object a root script, its empty fields filled with placeholders.
 using System;
 using System.Collections.Generic;
@@ -11,8 +11,6 @@ namespace UnityEngine.SceneManagement
 
 	internal sealed class SceneData
 	{
-		static int lastHandle;
-		internal readonly int handle = ++lastHandle;
 		internal readonly string name;
 		internal bool loaded = true;
 		internal readonly List<GameObject> roots = new List<GameObject>();
@@ -25,20 +23,18 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData d) { this.d = d; }
 		public string name { get { return d?.name; } }
 		public bool isLoaded { get { return d != null && d.loaded; } }
-		public int handle { get { return d?.handle ?? 0; } }
 		/// <summary>The scene's root objects, in creation order.</summary>
 		public GameObject[] GetRootGameObjects() { return d == null ? new GameObject[0] : d.roots.Where(g => g != null).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) { return a.d == b.d; }
 		public static bool operator !=(Scene a, Scene b) { return a.d != b.d; }
 		public override bool Equals(object o) { return o is Scene s && s.d == d; }
-		public override int GetHashCode() { return handle; }
+		public override int GetHashCode() { return d?.GetHashCode() ?? 0; }
 	}
 
 	/// <summary>What each scene holds: its root scripts, and a hook that prepares each new component.</summary>
 	public static class SceneTable
 	{
 		internal static readonly Dictionary<string, (Action<Component> prepare, Type[] roots)> scenes = new Dictionary<string, (Action<Component>, Type[])>();
-		public static void Add(string sceneName, params Type[] rootScripts) { Add(sceneName, null, rootScripts); }
 		public static void Add(string sceneName, Action<Component> prepare, params Type[] rootScripts) { scenes[sceneName] = (prepare, rootScripts); }
 	}
 
@@ -72,36 +68,19 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Loaded scenes (not counting DontDestroyOnLoad), in load order.</summary>
 		public static int sceneCount { get { return loaded.Count; } }
 		public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
-		public static Scene GetActiveScene() { return new Scene(Active); }
 		public static Scene GetSceneByName(string name) { return new Scene(loaded.FirstOrDefault(s => s.name == name)); }
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			active = scene.d;
-			return true;
-		}
 
 		/// <summary>The scene is built from the SceneTable at the start of the next frame.</summary>
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
-			if (!SceneTable.scenes.ContainsKey(sceneName))
-			{
-				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
-				return null;
-			}
-			AsyncOperation op = new AsyncOperation();
-			Engine.pendingScenes.Add(() => { Build(sceneName, mode); op.Done(); });
-			return op;
+			if (SceneTable.scenes.ContainsKey(sceneName)) Engine.pendingScenes.Add(() => Build(sceneName, mode));
+			else Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
 		}
 
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
+		/// <summary>Unloaded at the start of the next frame (the scripts ignore the operation Unity returns).</summary>
+		public static void UnloadSceneAsync(Scene scene)
 		{
-			if (!scene.isLoaded) return null;
-			AsyncOperation op = new AsyncOperation();
-			Engine.pendingScenes.Add(() => { Unload(scene.d); op.Done(); });
-			return op;
+			if (scene.isLoaded) Engine.pendingScenes.Add(() => Unload(scene.d));
 		}
 
 		static void Build(string name, LoadSceneMode mode)

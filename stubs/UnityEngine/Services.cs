@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Application, Debug, PlayerPrefs (a file under persistentDataPath), JsonUtility
+// Stands in for Unity's engine: Application, Debug, PlayerPrefs (a file under persistentDataPath), JsonUtility
 // (System.Text.Json on public fields), WWW (local files), Screen, Handheld, Resources, the inspector attributes
 // and the engine's enums.
 using System;
@@ -11,9 +11,9 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-	public enum SystemLanguage { English, French, Italian, Portuguese, Spanish, German, Unknown }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum SystemLanguage { English, French, Italian, Portuguese, Spanish }
+	public enum TextAnchor { MiddleRight = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -37,6 +37,7 @@ namespace UnityEngine
 			}
 		}
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		/// <summary>English: the only language whose texts are in StreamingAssets.</summary>
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate = -1;
@@ -47,7 +48,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { EngineHost.Output(message?.ToString() ?? "Null"); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 		public static void LogException(Exception e)
 		{
@@ -75,13 +75,9 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, (double)value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, JsonValueKind.Number, out JsonElement e) && e.TryGetInt32(out int i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, JsonValueKind.Number, out JsonElement e) ? (float)e.GetDouble() : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, JsonValueKind.String, out JsonElement e) ? e.GetString() : defaultValue; }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static int GetInt(string key, int defaultValue) { return Get(key, JsonValueKind.Number, out JsonElement e) && e.TryGetInt32(out int i) ? i : defaultValue; }
+		public static string GetString(string key, string defaultValue) { return Get(key, JsonValueKind.String, out JsonElement e) ? e.GetString() : defaultValue; }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 	}
 
@@ -110,28 +106,20 @@ namespace UnityEngine
 			}
 		}
 
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-		public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
-		public static string ToJson(object obj, bool prettyPrint = false)
-		{
-			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? new JsonSerializerOptions(options) { WriteIndented = true } : options);
-		}
+		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
 	}
 
-	/// <summary>Reads a local path (file:// too) at once.</summary>
-	public class WWW : CustomYieldInstruction
+	/// <summary>Reads a local path (file:// too) at once; an unreadable one gives empty text.</summary>
+	public class WWW
 	{
-		public readonly string url, text, error;
-		public readonly byte[] bytes;
+		public readonly string text = "";
 		public WWW(string url)
 		{
-			this.url = url;
-			string path = url.StartsWith("file://") ? url.Substring(7) : url;
-			try { bytes = File.ReadAllBytes(path); text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart((char)0xFEFF); }
-			catch (Exception e) { error = e.Message; text = ""; bytes = new byte[0]; }
+			try { text = File.ReadAllText(url.StartsWith("file://") ? url.Substring(7) : url); }
+			catch (Exception) { }
 		}
 		public bool isDone { get { return true; } }
-		public override bool keepWaiting { get { return false; } }
 	}
 
 	public static class Screen
@@ -148,6 +136,5 @@ namespace UnityEngine
 	{
 		/// <summary>A blank placeholder prefab named after the path.</summary>
 		public static Object Load(string path) { return Engine.Asset(typeof(GameObject), Path.GetFileName(path)); }
-		public static T Load<T>(string path) where T : Object { return (T)Engine.Asset(typeof(T), Path.GetFileName(path)); }
 	}
 }

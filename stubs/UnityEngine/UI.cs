@@ -1,25 +1,22 @@
-// Stand-in for Unity's engine: UnityEngine.UI (Graphic, Image, Text, RawImage, Selectable, Button, Shadow,
+// Stands in for Unity's engine: UnityEngine.UI (Graphic, Image, Text, RawImage, Selectable, Button, Shadow,
 // Outline). They keep their values; nothing is drawn.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
 	public abstract class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
-	public abstract class MaskableGraphic : Graphic { }
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 		public float fillAmount = 1f;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public Font font;
@@ -27,7 +24,7 @@ namespace UnityEngine.UI
 		public TextAnchor alignment;
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture;
 	}
@@ -37,12 +34,10 @@ namespace UnityEngine.UI
 		public Sprite pressedSprite;
 	}
 
-	public class Selectable : Behaviour, IPointerDownHandler, IPointerUpHandler
+	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
 		public SpriteState spriteState;
-		public virtual void OnPointerDown(PointerEventData eventData) { }
-		public virtual void OnPointerUp(PointerEventData eventData) { }
 	}
 
 	public class Button : Selectable
@@ -54,7 +49,6 @@ namespace UnityEngine.UI
 	public class Shadow : Behaviour
 	{
 		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance = new Vector2(1f, -1f);
 	}
 	public class Outline : Shadow { }
 }

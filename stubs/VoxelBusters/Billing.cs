@@ -39,13 +39,11 @@ namespace VoxelBusters.NativePlugins
 	{
 		public string ProductIdentifier { get; }
 		public eBillingTransactionState TransactionState { get; }
-		public string Error { get; }
 
-		public BillingTransaction(string productIdentifier, eBillingTransactionState state, string error)
+		public BillingTransaction(string productIdentifier, eBillingTransactionState state)
 		{
 			ProductIdentifier = productIdentifier;
 			TransactionState = state;
-			Error = error;
 		}
 	}
 
@@ -62,9 +60,7 @@ namespace VoxelBusters.NativePlugins
 		/// <summary>Marks a product as paid for, as a test's own purchase would.</summary>
 		public static void SetBoughtForTest(string productIdentifier)
 		{
-			if (!bought.Contains(productIdentifier)) {
-				bought.Add(productIdentifier);
-			}
+			if (!bought.Contains(productIdentifier)) bought.Add(productIdentifier);
 		}
 
 		/// <summary>Starts fresh: nothing bought.</summary>
@@ -76,13 +72,13 @@ namespace VoxelBusters.NativePlugins
 			bool paid = bought.Contains(_product.ProductIdentifier);
 			EngineHost.Output("Purchase " + _product.ProductIdentifier + ": " + (paid ? "paid" : "not paid"));
 			DidFinishProductPurchaseEvent?.Invoke(new BillingTransaction(_product.ProductIdentifier,
-				paid ? eBillingTransactionState.PURCHASED : eBillingTransactionState.FAILED, paid ? null : "Payment not made"));
+				paid ? eBillingTransactionState.PURCHASED : eBillingTransactionState.FAILED));
 		}
 
 		/// <summary>Answers at once through DidFinishRestoringPurchasesEvent, one RESTORED a bought product.</summary>
 		public void RestorePurchases()
 		{
-			DidFinishRestoringPurchasesEvent?.Invoke(bought.Select(id => new BillingTransaction(id, eBillingTransactionState.RESTORED, null)).ToArray(), null);
+			DidFinishRestoringPurchasesEvent?.Invoke(bought.Select(id => new BillingTransaction(id, eBillingTransactionState.RESTORED)).ToArray(), null);
 		}
 	}
 }

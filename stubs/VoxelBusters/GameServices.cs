@@ -12,8 +12,8 @@ namespace VoxelBusters.NativePlugins
 		public delegate void AuthenticationCompletion(bool _success, string _error);
 
 		public bool IsAuthenticated { get; private set; }
-		public string Alias => Setting("GAME_SERVICES_ALIAS", "Player");
-		public string Identifier => Setting("GAME_SERVICES_ID", "local-player");
+		public string Alias { get { return Setting("GAME_SERVICES_ALIAS", "Player"); } }
+		public string Identifier { get { return Setting("GAME_SERVICES_ID", "local-player"); } }
 
 		public void Authenticate(AuthenticationCompletion _onCompletion)
 		{
@@ -21,7 +21,7 @@ namespace VoxelBusters.NativePlugins
 			_onCompletion?.Invoke(true, null);
 		}
 
-		public override string ToString() => Alias + " (" + Identifier + ")";
+		public override string ToString() { return Alias + " (" + Identifier + ")"; }
 
 		static string Setting(string name, string fallback)
 		{
@@ -38,7 +38,7 @@ namespace VoxelBusters.NativePlugins
 
 		public LocalUser LocalUser { get; private set; } = new LocalUser();
 
-		public bool IsAvailable() => true;
+		public bool IsAvailable() { return true; }
 
 		/// <summary>
 		/// Keeps the score if it beats the one held for that leaderboard. Fails when the local user
@@ -46,13 +46,12 @@ namespace VoxelBusters.NativePlugins
 		/// </summary>
 		public void ReportScoreWithID(string leaderboardId, long score, Action<bool, string> onCompletion)
 		{
-			if (!LocalUser.IsAuthenticated) {
+			if (!LocalUser.IsAuthenticated)
+			{
 				onCompletion?.Invoke(false, "The local user is not authenticated.");
 				return;
 			}
-			if (!scores.TryGetValue(leaderboardId, out long best) || score > best) {
-				scores[leaderboardId] = score;
-			}
+			if (!scores.TryGetValue(leaderboardId, out long best) || score > best) scores[leaderboardId] = score;
 			onCompletion?.Invoke(true, null);
 		}
 

@@ -21,7 +21,7 @@ namespace VoxelBusters.NativePlugins
 {
 	public class NetworkConnectivity
 	{
-		public bool IsConnected => true;
+		public bool IsConnected { get { return true; } }
 		public void Initialise() { }
 	}
 
@@ -47,7 +47,7 @@ namespace VoxelBusters.NativePlugins
 
 		public void AttachImage(Texture2D _texture) { image = _texture; }
 
-		public override string ToString() => Text + " " + URL + (image != null ? " [image]" : "");
+		public override string ToString() { return Text + " " + URL + (image != null ? " [image]" : ""); }
 	}
 
 	public class Sharing
@@ -71,7 +71,7 @@ namespace VoxelBusters.NativePlugins
 	}
 
 	[Flags]
-	public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+	public enum NotificationType { Badge = 1, Sound = 2, Alert = 4 }
 
 	public class NotificationService
 	{
