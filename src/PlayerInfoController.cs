@@ -834,20 +834,10 @@ public class PlayerInfoController : MonoBehaviour
 	/// <summary>
 	/// The mode as the RevengeMode enum's number.
 	/// </summary>
-	public int GetRevengeMode()
-	{
-		return (int)playerData.revenge.revengeMode;
-	}
-
 	public void SetRevengeMode(int mode)
 	{
 		playerData.revenge.revengeMode = (ObscuredInt)mode;
 		SavePlayerData();
-	}
-
-	public long GetRevengeLaunchTime()
-	{
-		return (long)playerData.revenge.revengeLaunchTime;
 	}
 
 	public void SetRevengeLaunchTime(long time)

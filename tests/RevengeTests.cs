@@ -14,11 +14,12 @@ public class RevengeTests : DuelTest
 		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.SixPistols);
 
 		Assert.False(Revenge.HasRevenge());
-		Assert.Equal(3600000, Player.GetRevengeTimeToShow() - Player.GetRevengeLaunchTime());
-		Player.SetRevengeTimeToShow(Player.GetRevengeLaunchTime() - 1);
+		long launched = long.Parse(UnityEngine.PlayerPrefs.GetString(PlayerData.Keys.Revenge.revengeLaunchTime, ""));
+		Assert.Equal(3600000, Player.GetRevengeTimeToShow() - launched);
+		Player.SetRevengeTimeToShow(launched - 1);
 		Start();
 		Assert.True(Revenge.HasRevenge());
-		Assert.Equal((4, (int)RevengeMode.SixPistols), (Player.GetRevengeLevel(), Player.GetRevengeMode()));
+		Assert.Equal((4, (int)RevengeMode.SixPistols), (Player.GetRevengeLevel(), UnityEngine.PlayerPrefs.GetInt(PlayerData.Keys.Revenge.revengeMode, -1)));
 		Assert.Contains("messageLabel: rival wants a revenge duel!", Do("screen"));
 
 		Do("tap RevengePanel.SelectRefuseButton");
