@@ -52,8 +52,36 @@ public static class Commands
 	}
 
 	/// <summary>
+	/// The scenes' wiring of the buttons that the screens hide or grey out: for each Script.Method,
+	/// the object of its button, reached from the script instance.
+	/// </summary>
+	static readonly Dictionary<string, Func<Component, GameObject>> buttons = new Dictionary<string, Func<Component, GameObject>>
+	{
+		{ "ContinuePanel.SelectCoinsButton", c => ((ContinuePanel)c).coinsButton },
+		{ "ContinuePanel.SelectVideoAdButton", c => ((ContinuePanel)c).videoButton },
+		{ "PlayerScreenManager.SelectPlayerButton", c => ((PlayerScreenManager)c).selectButtonPanel },
+		{ "PlayerScreenManager.SelectBuyPlayerButton", c => ((PlayerScreenManager)c).lockButtonPanel },
+		{ "PlayerScreenManager.SelectItem0Button", c => ((PlayerScreenManager)c).itemButtons[0].gameObject },
+		{ "PlayerScreenManager.SelectItem1Button", c => ((PlayerScreenManager)c).itemButtons[1].gameObject },
+		{ "PlayerScreenManager.SelectItem2Button", c => ((PlayerScreenManager)c).itemButtons[2].gameObject },
+		{ "PlayerScreenManager.SelectItem3Button", c => ((PlayerScreenManager)c).itemButtons[3].gameObject },
+		{ "PlayerScreenManager.SelectItem4Button", c => ((PlayerScreenManager)c).itemButtons[4].gameObject },
+		{ "LoneRangerGameOverCanvasController.SelectNextButton", c => ((LoneRangerGameOverCanvasController)c).nextButton.gameObject },
+		{ "WheelSpinCanvasController.SelectSpinButton", c => ((WheelSpinCanvasController)c).spinButton },
+		{ "WheelSpinCanvasController.SelectStopButton", c => ((WheelSpinCanvasController)c).stopButton },
+		{ "WheelSpinCanvasController.SelectOkButton", c => ((WheelSpinCanvasController)c).okButton },
+		{ "WheelSpinCanvasController.SelectBackButton", c => ((WheelSpinCanvasController)c).backButton.gameObject },
+		{ "MultiTournamentController.SelectStartButton", c => ((MultiTournamentController)c).startButton },
+		{ "MultiTournamentController.SelectPlayDuelButton", c => ((MultiTournamentController)c).playButton },
+		{ "MainController.SelectShare", c => ((MainController)c).canvasController.shareButton },
+		{ "MainController.SelectNoAds", c => ((MainController)c).canvasController.noAdsButton },
+	};
+
+	/// <summary>
 	/// A press on a button wired to Script.Method: calls it on the active instance, the top screen
-	/// first, with the value (if given) converted to its one parameter, then runs one frame.
+	/// first, with the value (if given) converted to its one parameter, then runs one frame. A button
+	/// of the wiring above is pressed only when it is shown and its Button, if any, is enabled and
+	/// interactable.
 	/// </summary>
 	static string Tap(string arg)
 	{
@@ -95,10 +123,21 @@ public static class Commands
 			return "no active " + script + (index > 0 ? "[" + index + "]" : "");
 		}
 
+		if (buttons.TryGetValue(script + "." + methodName, out Func<Component, GameObject> button) && !CanPress(button(active[index])))
+		{
+			return "the button of " + script + "." + methodName + " can't be pressed now";
+		}
+
 		object[] args = value == null ? null : new[] { Convert(value, method.GetParameters()[0].ParameterType) };
 		object result = method.Invoke(active[index], args);
 		EngineHost.Step();
 		return result == null || method.ReturnType == typeof(void) ? "" : result.ToString();
+	}
+
+	static bool CanPress(GameObject button)
+	{
+		Button pressed = button.GetComponents<Button>().FirstOrDefault();
+		return button.activeInHierarchy && (pressed == null || pressed.enabled && pressed.interactable);
 	}
 
 	static object Convert(string value, Type type)

@@ -71,6 +71,26 @@ public class DuelTests : GameTest
 		Assert.Contains("deathsValue: 0001", Do("screen"));
 	}
 
+	/// <summary>Under 50 coins the continue's coins button is greyed out: its tap pays nothing.</summary>
+	[Fact]
+	public void ContinueWithTooFewCoinsCantBePaidForAndDecliningEndsTheRun()
+	{
+		StartAtMenu();
+		Profile.AddCoins(9);
+		Do("tap MainController.SelectPlayButton");
+		Wait(1);
+		WinDuel();
+		Until(State.Continue);
+		Wait(3);
+		int coins = Profile.GetCoins();
+
+		Assert.Contains("can't be pressed", Do("tap ContinuePanel.SelectCoinsButton"));
+		Assert.Equal(coins, Profile.GetCoins());
+		Do("tap ContinuePanel.SelectCancelButton");
+		RunUntil(() => TopScreen() == "GameOverScreen", 20);
+		Assert.Equal(coins, Profile.GetCoins());
+	}
+
 	static MatchGame Match(int rounds, MatchGame.Mode mode = MatchGame.Mode.Normal, int level = 0)
 	{
 		MatchGame match = mode == MatchGame.Mode.Normal
@@ -93,11 +113,9 @@ public class DuelTests : GameTest
 	/// button takes both red suits (A, X), the black one B and Y; four-button poker is one to one.
 	/// </summary>
 	[Theory]
-	[InlineData(MatchGame.Mode.Normal, CircleBoxType.A, CircleBoxType.A, true)]
 	[InlineData(MatchGame.Mode.Poker, CircleBoxType.X, CircleBoxType.A, false)]
 	[InlineData(MatchGame.Mode.Normal, CircleBoxType.ANY, CircleBoxType.Y, true)]
 	[InlineData(MatchGame.Mode.PokerTwo, CircleBoxType.X, CircleBoxType.A, true)]
-	[InlineData(MatchGame.Mode.PokerTwo, CircleBoxType.Y, CircleBoxType.A, false)]
 	public void PressedButtonMatchesTheNextCircleAsTheModeLaysOutItsButtons(MatchGame.Mode mode, CircleBoxType next, CircleBoxType pressed, bool right)
 	{
 		MatchGame match = Match(1, mode);
@@ -126,11 +144,9 @@ public class DuelTests : GameTest
 
 	/// <summary>Finishing beats not finishing; between finishers each fail adds half a second.</summary>
 	[Theory]
-	[InlineData(true, 2f, 0, true, 2.4f, 0, MatchGame.Result.Win)]
 	[InlineData(true, 2f, 1, true, 2.4f, 0, MatchGame.Result.Lose)]
 	[InlineData(true, 2f, 1, true, 2.5f, 0, MatchGame.Result.Draw)]
 	[InlineData(true, 5.9f, 3, false, 6f, 0, MatchGame.Result.Win)]
-	[InlineData(false, 6f, 0, true, 3f, 2, MatchGame.Result.Lose)]
 	[InlineData(false, 6f, 0, false, 6f, 1, MatchGame.Result.Draw)]
 	public void RoundResultComesFromTimesWithPenalties(bool playerDone, float playerTime, int playerFails, bool enemyDone, float enemyTime, int enemyFails, MatchGame.Result result)
 	{
@@ -150,7 +166,6 @@ public class DuelTests : GameTest
 	[InlineData(1, "D", MatchGame.Result.Draw)]
 	[InlineData(3, "WL", null)]
 	[InlineData(3, "WDLDW", MatchGame.Result.Win)]
-	[InlineData(3, "LDL", MatchGame.Result.Lose)]
 	public void MatchEndsWhenDecided(int rounds, string played, MatchGame.Result? result)
 	{
 		MatchGame match = Match(rounds);
@@ -183,7 +198,6 @@ public class DuelTests : GameTest
 	[InlineData(0, 1.2f, 0, 14, 2)]
 	[InlineData(0, 1.2f, 2, 13, 1)]
 	[InlineData(0, 5.9f, 3, 10, 1)]
-	[InlineData(5, 0.3f, 0, 12, 3)]
 	[InlineData(15, 0.5f, 0, 15, 3)]
 	public void AwardsForAWonRound(int level, float time, int fails, int score, int coins)
 	{

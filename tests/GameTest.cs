@@ -82,6 +82,18 @@ public abstract class GameTest : IDisposable
 		Assert.True(condition());
 	}
 
+	/// <summary>Taps the player's circles in the order the duel shows them until the duel ends.</summary>
+	protected void WinDuel()
+	{
+		GameplayController game = UnityEngine.Object.FindObjectsOfType<GameplayController>()[0];
+		WaitUntil(() => game.gameState == GameplayController.GameState.Running);
+		while (game.gameState == GameplayController.GameState.Running && !game.matchGame.IsPlayerFinish(Player.Type.Player))
+		{
+			CircleBoxType circle = game.matchGame.CurrentMatchRound().circles[game.matchGame.playerInfo.data.index];
+			Do("tap GameplayController.Select" + (circle == CircleBoxType.ANY ? CircleBoxType.A : circle) + "Button");
+		}
+	}
+
 	/// <summary>Whether a printed line holds the text, or matches.</summary>
 	protected bool Printed(string text)
 	{
@@ -91,6 +103,11 @@ public abstract class GameTest : IDisposable
 	protected bool Printed(Predicate<string> match)
 	{
 		lock (printed) return printed.Exists(match);
+	}
+
+	protected int Count(string text)
+	{
+		lock (printed) return printed.FindAll(line => line.Contains(text)).Count;
 	}
 
 	protected static string TopScreen()

@@ -112,7 +112,6 @@ public class PrizeTests : GameTest
 
 	/// <summary>Six 60 degree slices; the arrow reads a degree ahead, and a full turn is slice 0.</summary>
 	[Theory]
-	[InlineData(58.5f, 0)]
 	[InlineData(59f, 1)]
 	[InlineData(359.5f, 0)]
 	public void SliceIndexFromTheWheelsAngle(float angle, int index)

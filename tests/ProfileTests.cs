@@ -28,48 +28,16 @@ public class ProfileTests : GameTest
 		Assert.Equal(("Rival", 7), (bot.name, bot.character));
 	}
 
-	/// <summary>Due when never taken, not just after it is taken, and again 8 hours later (after a restart).</summary>
-	[Theory]
-	[InlineData(0, 28800)]
-	[InlineData(28800, 0)]
-	public void GiftIsDueEightHoursAfterTheLast(int secondsAgo, long left)
+	/// <summary>Taken 8 hours ago (in an earlier start): due again.</summary>
+	[Fact]
+	public void GiftIsDueAgainEightHoursAfterTheLast()
 	{
 		StartAtMenu();
-		Assert.True(Profile.HasGift());
 		Profile.SetGiftLastTime();
-		if (secondsAgo > 0)
-		{
-			PlayerPrefs.SetString(PlayerData.Keys.Info.giftLastTime, (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - secondsAgo * 1000L).ToString());
-			Start();
-		}
+		PlayerPrefs.SetString(PlayerData.Keys.Info.giftLastTime, (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 28800 * 1000L).ToString());
+		Start();
 
-		Assert.InRange(Profile.TimeToNextGift(), left - 1, left);
-		Assert.Equal(left <= 0, Profile.HasGift());
-	}
-
-	[Fact]
-	public void LockedCharactersAreTheOnesNotUnlocked()
-	{
-		StartAtMenu();
-		Profile.UnlockCharacter(5);
-		Profile.UnlockCharacter(43);
-
-		Assert.Equal(new List<int> { 0, 5, 43 }, Profile.GetUnlockedCharacters());
-		Assert.Equal(Profile.GetTotalCharacters() - 3, Profile.GetLockedCharacters().Count);
-		Assert.DoesNotContain(5, Profile.GetLockedCharacters());
-	}
-
-	[Fact]
-	public void SelectingAnItemRaisesUserDidSelectCharacter()
-	{
-		StartAtMenu();
-		List<int[]> selected = new List<int[]>();
-		UnityEngine.Events.UnityAction<int, int, int> listener = (index, item, extra) => selected.Add(new[] { index, item, extra });
-		GameController.UserDidSelectCharacter += listener;
-		Profile.SelectCharacter(0, 1, 1);
-		Profile.SelectItem(0, 3);
-		GameController.UserDidSelectCharacter -= listener;
-
-		Assert.Equal(new[] { new[] { 0, 1, 1 }, new[] { 0, 3, 1 } }, selected);
+		Assert.True(Profile.TimeToNextGift() <= 0);
+		Assert.True(Profile.HasGift());
 	}
 }

@@ -17,18 +17,6 @@ public class ServicesTests : GameTest
 		Wait(1);
 	}
 
-	/// <summary>Taps the player's circles in the order the duel shows them until the duel ends.</summary>
-	void WinDuel()
-	{
-		GameplayController game = UnityEngine.Object.FindObjectsOfType<GameplayController>()[0];
-		WaitUntil(() => game.gameState == GameplayController.GameState.Running);
-		while (game.gameState == GameplayController.GameState.Running && !game.matchGame.IsPlayerFinish(global::Player.Type.Player))
-		{
-			CircleBoxType circle = game.matchGame.CurrentMatchRound().circles[game.matchGame.playerInfo.data.index];
-			Do("tap GameplayController.Select" + (circle == CircleBoxType.ANY ? CircleBoxType.A : circle) + "Button");
-		}
-	}
-
 	[Fact]
 	public void SignInCreatesTheAccountOnceAndSignsInToItOnTheNextStart()
 	{
@@ -60,6 +48,12 @@ public class ServicesTests : GameTest
 		Assert.True(Printed("Leaderboard score: Player " + best));
 		Do("tap GameOverCanvasController.SelectShareButton");
 		Assert.True(Printed("Share sheet: I died 1 times and scored " + best + " points in endless mode."));
+
+		// A later start of the program: the leaderboard still holds the score.
+		GameServices.Reset();
+		Start();
+		Do("tap MainController.SelectLeaderboard");
+		Assert.Equal(2, Count("Leaderboard score: Player " + best));
 	}
 
 	[Fact]
@@ -137,6 +131,9 @@ public class ServicesTests : GameTest
 		StartAtMenu();
 		Player.AddDeath();
 		Player.SetBestScore(120);
+		// The share button takes the place of no ads once ads are removed.
+		Billing.SetBoughtForTest("noads");
+		Do("tap MainController.SelectNoAds");
 		Do("tap MainController.SelectShare");
 		Assert.True(Printed("Share sheet: I beat 1 cowboys in #DueLito - My HighScore: 120"));
 	}

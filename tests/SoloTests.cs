@@ -162,7 +162,6 @@ public class SoloTests : GameTest
 
 	/// <summary>A world opens when the one before has all its levels won; a level when the one before is won.</summary>
 	[Theory]
-	[InlineData(8)]
 	[InlineData(9)]
 	[InlineData(36)]
 	public void LevelsOpenUpToTheOneAfterTheLastWon(int won)

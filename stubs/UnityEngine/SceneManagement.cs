@@ -43,7 +43,6 @@ namespace UnityEngine.SceneManagement
 		static readonly List<SceneData> loaded = new List<SceneData>();
 		static SceneData active;
 		internal static SceneData DontDestroy = new SceneData("DontDestroyOnLoad");
-		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
 
 		/// <summary>Where new objects go outside a scene build (an empty scene before any load).</summary>
@@ -61,7 +60,6 @@ namespace UnityEngine.SceneManagement
 			loaded.Clear();
 			active = null;
 			DontDestroy = new SceneData("DontDestroyOnLoad");
-			sceneLoaded = null;
 			sceneUnloaded = null;
 		}
 
@@ -98,7 +96,6 @@ namespace UnityEngine.SceneManagement
 			Engine.building = null;
 			Engine.prepare = null;
 			Engine.EndBatch();
-			Engine.Safe(() => sceneLoaded?.Invoke(new Scene(d), mode));
 		}
 
 		static void Unload(SceneData d)

@@ -1,7 +1,5 @@
 // Stands in for Unity's engine: UnityEngine.UI (Graphic, Image, Text, RawImage, Selectable, Button, Shadow,
 // Outline). They keep their values; nothing is drawn.
-using System;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -40,11 +38,7 @@ namespace UnityEngine.UI
 		public SpriteState spriteState;
 	}
 
-	public class Button : Selectable
-	{
-		[Serializable] public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-	}
+	public class Button : Selectable { }
 
 	public class Shadow : Behaviour
 	{

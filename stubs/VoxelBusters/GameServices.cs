@@ -1,8 +1,11 @@
 // Stands in for the native-plug-ins' game services (VoxelBusters.NativePlugins): a local user who
 // signs in at once (alias and id from GAME_SERVICES_ALIAS / GAME_SERVICES_ID), and leaderboards
-// that keep the best score reported to each and print what they hold when shown.
+// that keep the best score reported to each in leaderboards.json under Application.persistentDataPath,
+// as the service's server would between starts, and print what they hold when shown.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -34,7 +37,7 @@ namespace VoxelBusters.NativePlugins
 
 	public class GameServices
 	{
-		static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+		static string ScoresFile { get { return Path.Combine(Application.persistentDataPath, "leaderboards.json"); } }
 
 		public LocalUser LocalUser { get; private set; } = new LocalUser();
 
@@ -51,21 +54,31 @@ namespace VoxelBusters.NativePlugins
 				onCompletion?.Invoke(false, "The local user is not authenticated.");
 				return;
 			}
-			if (!scores.TryGetValue(leaderboardId, out long best) || score > best) scores[leaderboardId] = score;
+			Dictionary<string, long> scores = Scores();
+			if (!scores.TryGetValue(leaderboardId, out long best) || score > best)
+			{
+				scores[leaderboardId] = score;
+				File.WriteAllText(ScoresFile, JsonSerializer.Serialize(scores));
+			}
 			onCompletion?.Invoke(true, null);
 		}
 
 		/// <summary>Prints the leaderboard with the score it holds (all time); it is closed at once.</summary>
 		public void ShowLeaderboardUIWithID(string leaderboardId, eLeaderboardTimeScope timeScope, Action<string> onCompletion)
 		{
-			EngineHost.Output("Leaderboard " + leaderboardId + ": " + (scores.TryGetValue(leaderboardId, out long score) ? LocalUser.Alias + " " + score : "no scores"));
+			EngineHost.Output("Leaderboard " + leaderboardId + ": " + (Scores().TryGetValue(leaderboardId, out long score) ? LocalUser.Alias + " " + score : "no scores"));
 			onCompletion?.Invoke(null);
 		}
 
-		/// <summary>Starts fresh: no scores, and the local user signed out.</summary>
+		/// <summary>The best score of each leaderboard, read from the file.</summary>
+		static Dictionary<string, long> Scores()
+		{
+			return File.Exists(ScoresFile) ? JsonSerializer.Deserialize<Dictionary<string, long>>(File.ReadAllText(ScoresFile)) : new Dictionary<string, long>();
+		}
+
+		/// <summary>The local user signed out, as a new start of the program finds it.</summary>
 		public static void Reset()
 		{
-			scores.Clear();
 			NPBinding.GameServices.LocalUser = new LocalUser();
 		}
 	}
