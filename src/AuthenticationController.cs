@@ -10,6 +10,7 @@ using Firebase.Unity.Editor;
 public class AuthenticationController : MonoBehaviour {
     public static AuthenticationController Controller;
     private const string DatabaseLocation = "https://YOUR_PROJECT_ID.firebaseio.com";
+    private const string PasswordKey = "authPassword";
     
     void Awake() {
         if (Controller == null) {
@@ -56,6 +57,29 @@ public class AuthenticationController : MonoBehaviour {
         }
 	}
 
+	/// <summary>
+	/// Each install keeps a random password of its own, so the username gives no way to it. An
+	/// account made before one was kept still signs in with the hash of its username.
+	/// </summary>
+	private string Password() {
+		var password = PlayerPrefs.GetString(PasswordKey, string.Empty);
+		if (password.Length > 0) {
+			return password;
+		}
+		if (PlayerInfoController.Controller.GetUserAuthId().Length > 0) {
+			return CalculateMD5Hash(Username());
+		}
+
+		var bytes = new byte[24];
+		using (var random = RandomNumberGenerator.Create()) {
+			random.GetBytes(bytes);
+		}
+		password = Convert.ToBase64String(bytes);
+		PlayerPrefs.SetString(PasswordKey, password);
+		PlayerPrefs.Save();
+		return password;
+	}
+
 	public void Authenticate()  {
 		FirebaseAuth auth = FirebaseAuth.DefaultInstance;
         var userAuthId = PlayerInfoController.Controller.GetUserAuthId();
@@ -75,7 +99,7 @@ public class AuthenticationController : MonoBehaviour {
 	private void CreateUser() {
 		FirebaseAuth auth = FirebaseAuth.DefaultInstance;
 		var username = Username();
-		var password = CalculateMD5Hash(username);
+		var password = Password();
 		auth.CreateUserWithEmailAndPasswordAsync(username, password).ContinueWith(task => {
 			if (task.IsCanceled || task.IsFaulted) {
 				UnityThread.executeInUpdate(() => SignInUser());
@@ -95,11 +119,11 @@ public class AuthenticationController : MonoBehaviour {
 	private void SignInUser() {
 		FirebaseAuth auth = FirebaseAuth.DefaultInstance;
 		var username = Username();
-		var password = CalculateMD5Hash(username);
+		var password = Password();
 		auth.SignInWithEmailAndPasswordAsync(username, password).ContinueWith(task => {
 			if (task.IsCanceled) {
 				Debug.LogError("SignInWithEmailAndPasswordAsync was canceled.");
-				ShowAlert("Sign Cancel", task.Exception.Message);
+				ShowAlert("Sign Cancel", "SignInWithEmailAndPasswordAsync was canceled.");
 
 				return;
 			} else if (task.IsFaulted) {

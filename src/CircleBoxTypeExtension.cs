@@ -121,8 +121,11 @@ static class CircleBoxTypeExtension {
                     break;
                 case CircleBoxType.X:
                     ColorUtility.TryParseHtmlString("#4FACFE", out color);
-                    // Y and unlisted types keep the default Color, which is fully transparent
-                    // black, so their text is not visible.
+                    break;
+                case CircleBoxType.Y:
+                    ColorUtility.TryParseHtmlString("#DB373E", out color);
+                    // Unlisted types keep the default Color, which is fully transparent black, so
+                    // their text is not visible.
                     break;
             }
             return color;

@@ -38,7 +38,7 @@ public class EnemyBot {
         var value = RemoteSettings.GetFloat("baseDiffMargin");
         if (value <= 0) value = 0.2f;
 
-        value -= value * (level / 10);
+        value -= value * (level / 10f);
 
         var min = BaseDiffMarginMin();
         return value < min ? min : value;

@@ -38,6 +38,7 @@ public class GameplayCanvasController : MonoBehaviour {
 
 	private bool isPaused;
 	private bool isPauseVisible;
+	private Coroutine pauseVisibleCoroutine;
 
 	public void SetupEnemyPoster( PlayerInfo enemyInfo, Color enemyColor ) {
 		enemyUI.Setup( enemyInfo.character, enemyInfo.item, enemyInfo.extra, enemyColor );
@@ -108,8 +109,9 @@ public class GameplayCanvasController : MonoBehaviour {
 
 	IEnumerator HideUI( Animator canvasAnimator, GameplayCanvasCallback callback ) {
 		canvasAnimator.Play("SoloGameplayCanvas_HideButtons");
-		// Waits for the hide animation's length, read right after Play, plus half a second before
-		// calling back.
+		// The state info shows the hide state from the next frame on; then its length plus half a
+		// second is waited before calling back.
+		yield return null;
 		yield return new WaitForSeconds( canvasAnimator.GetCurrentAnimatorStateInfo( 0 ).length + 0.5f );
 		callback();
 	}
@@ -233,7 +235,7 @@ public class GameplayCanvasController : MonoBehaviour {
 		pauseAnimator.Play("PauseButton_Show");
 		// Pausing on app suspend is allowed only half a second after the show starts, so a suspend
 		// during the animation does not pause.
-		StartCoroutine( StartPauseVisible() );
+		pauseVisibleCoroutine = StartCoroutine( StartPauseVisible() );
 	}
 
 	IEnumerator StartPauseVisible() {
@@ -243,6 +245,7 @@ public class GameplayCanvasController : MonoBehaviour {
 	}
 
 	public void HidePauseButton() {
+		if (pauseVisibleCoroutine != null) StopCoroutine( pauseVisibleCoroutine );
 		isPauseVisible = false;
 		pauseAnimator.Play("PauseButton_Hide");
 	}

@@ -529,11 +529,14 @@ public class GameplayController : MonoBehaviour
     }
 
     /// <summary>
-    /// The revenge bot takes the defeated enemy's look but the player's own tap averages. These are
-    /// still set here because CreateBot has not yet run for the next duel.
+    /// The revenge bot takes the defeated enemy's look but the player's own tap averages, worked out
+    /// here from this duel's taps; CreateBot has not yet run for the next duel.
     /// </summary>
     private void CreateRevenge()
     {
+        SaveBaseTapTime();
+        SaveBaseRepeatTapTime();
+
         var pInfo = matchGame.enemyInfo;
 
         var player = new PlayerBot(
@@ -579,7 +582,7 @@ public class GameplayController : MonoBehaviour
                 break;
             case GameState.NextGame:
 
-                ManageLevel();
+                if (matchGame.GameResult() == MatchGame.Result.Win) ManageLevel();
                 StartCoroutine(StartNextGame());
                 break;
             case GameState.Continue:

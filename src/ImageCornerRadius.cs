@@ -25,7 +25,7 @@ public class ImageCornerRadius : MonoBehaviour
 
 		Texture2D sourceTex = image.texture as Texture2D;
 		Texture2D destTex = CalculateTexture (sourceTex.height, sourceTex.width, cornerRadius, 
-			sourceTex.height / 2, sourceTex.width / 2, sourceTex);
+			sourceTex.width / 2, sourceTex.height / 2, sourceTex);
 
 		image.texture = destTex;
 	}
@@ -41,9 +41,11 @@ public class ImageCornerRadius : MonoBehaviour
 			RawImage image = GetComponent<RawImage> ();
 			Texture2D sourceTex = image.texture as Texture2D;
 			Texture2D destTex = CalculateTexture (sourceTex.height, sourceTex.width, cornerRadius, 
-				sourceTex.height / 2, sourceTex.width / 2, sourceTex);
+				sourceTex.width / 2, sourceTex.height / 2, sourceTex);
 
 			image.texture = destTex;
+			// The texture replaced is one this script made, in Start or an earlier pass.
+			Destroy (sourceTex);
 		}
 	}
 
@@ -52,7 +54,7 @@ public class ImageCornerRadius : MonoBehaviour
 	{
 		// Generate a transparent texture that is suitable with the original one. 
 		Color[] ogColor = sourceTex.GetPixels(0 ,0, sourceTex.width, sourceTex.height);
-		Texture2D destTex = new Texture2D(h, w);
+		Texture2D destTex = new Texture2D(w, h);
 		for (int i = 0; i < h * w; i++) {
 
 			int y = Mathf.FloorToInt((float)i / (float)w);

@@ -76,9 +76,12 @@ public class LocalizationManager : MonoBehaviour
 	{
 		localizedText = new Dictionary<string, string>();
 		string filePath = Path.Combine(Application.streamingAssetsPath, fileName);
-		// Loads via WWW, which reads streaming assets inside the Android package where File.Exists
-		// cannot see them.
-		AndroidLoadFiles(filePath);
+		// On Android the streaming assets sit inside the package, behind a URL that only WWW reads;
+		// elsewhere the path is a plain file path.
+		if (filePath.Contains("://"))
+			AndroidLoadFiles(filePath);
+		else
+			DefaultLoadFiles(filePath);
 
 		// Set once loading has returned, even if no entries were added.
 		isReady = true;
@@ -108,12 +111,15 @@ public class LocalizationManager : MonoBehaviour
 
 	private void AndroidLoadFiles(string filePath)
 	{
-		WWW reader = new WWW(filePath);
-		// Busy-waits on the main thread until the read finishes, so loading blocks Awake.
-		while (!reader.isDone)
+		string dataAsJson;
+		using (WWW reader = new WWW(filePath))
 		{
+			// Busy-waits on the main thread until the read finishes, so loading blocks Awake.
+			while (!reader.isDone)
+			{
+			}
+			dataAsJson = reader.text;
 		}
-		string dataAsJson = reader.text;
 		LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
 		for (int i = 0; i < loadedData.items.Length; i++)
 		{

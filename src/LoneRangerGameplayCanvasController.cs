@@ -39,6 +39,7 @@ public class LoneRangerGameplayCanvasController : MonoBehaviour
 
 	private bool isPaused = false;
 	private bool isPauseVisible = false;
+	private Coroutine pauseVisibleCoroutine;
 
 	/* CONFIG */
 	public void SetupEnemyPoster(PlayerInfo enemyInfo, Color enemyColor)
@@ -136,12 +137,13 @@ public class LoneRangerGameplayCanvasController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits for the length of whatever state layer 0 reports right after Play, plus half a second,
-	/// before calling back.
+	/// Waits for the length of the state layer 0 reports a frame after Play, the hide state, plus
+	/// half a second, before calling back.
 	/// </summary>
 	private IEnumerator HideUI(Animator canvasAnimator, GameplayCanvasCallback callback)
 	{
 		canvasAnimator.Play("SoloGameplayCanvas_HideButtons");
+		yield return null;
 		yield return new WaitForSeconds(canvasAnimator.GetCurrentAnimatorStateInfo(0).length + 0.5f);
 
 		callback();
@@ -200,7 +202,7 @@ public class LoneRangerGameplayCanvasController : MonoBehaviour
 	public void ShowPauseButton()
 	{
 		this.pauseAnimator.Play("PauseButton_Show");
-		StartCoroutine(StartPauseVisible());
+		this.pauseVisibleCoroutine = StartCoroutine(StartPauseVisible());
 	}
 
 	/// <summary>
@@ -215,6 +217,7 @@ public class LoneRangerGameplayCanvasController : MonoBehaviour
 
 	public void HidePauseButton()
 	{
+		if (this.pauseVisibleCoroutine != null) StopCoroutine(this.pauseVisibleCoroutine);
 		this.isPauseVisible = false;
 		this.pauseAnimator.Play("PauseButton_Hide");
 	}

@@ -244,6 +244,8 @@ public class LoneRangerGameplayController : MonoBehaviour
         this.enemyBot.ResetTimer();
         // Bot timings are rebuilt for the new round's circles using the tap statistics gathered
         // from the player so far.
+        SaveBaseTapTime();
+        SaveBaseRepeatTapTime();
         this.enemyBot.CreateTimes(baseFirstTap, baseFirstTapAny, baseTap, baseRepeatTap, baseFails, baseFailsFirst, matchGame.CurrentMatchRound().circles, this.level, matchGame.CurrentMatchRound().roundType);
         canvasController.Setup(GameController.playerColor, GameController.enemyColor, matchGame.CurrentMatchRound().roundType);
         playerStateManager.DestroyDummy();
@@ -486,6 +488,8 @@ public class LoneRangerGameplayController : MonoBehaviour
         PlayerInfo enemyInfo = this.matchGame.enemyInfo;
         // Revenge bot timing uses the player's tap statistics as they stand now, converted to
         // float.
+        SaveBaseTapTime();
+        SaveBaseRepeatTapTime();
         PlayerBot enemy = new PlayerBot(enemyInfo.userId, enemyInfo.displayName, enemyInfo.deaths, 0, 0, enemyInfo.character, enemyInfo.item, enemyInfo.extra, System.Convert.ToSingle(this.baseFirstTap), System.Convert.ToSingle(this.baseFirstTapAny), System.Convert.ToSingle(this.baseTap), System.Convert.ToSingle(this.baseRepeatTap), baseFails, baseFailsFirst);
         RevengeManager.Manager.CreatePlayerRevenge(enemy, this.level + 1, RevengeMode.Endless);
     }

@@ -56,9 +56,11 @@ public class LoneRangerMapController : MonoBehaviour {
 	}
 
 	private void OnDisable() {
-		// Clears the start-of-change listeners, not the page-changed and change-end ones added in
-		// OnEnable.
+		// Clears the start-of-change listeners and removes the page-changed and change-end ones added
+		// in OnEnable.
 		scrollViewManager.OnSelectionChangeStartEvent.RemoveAllListeners();
+		scrollViewManager.OnSelectionPageChangedEvent.RemoveListener(Handle_OnUserDidScroll);
+		scrollViewManager.OnSelectionChangeEndEvent.RemoveListener(Handle_OnUserDidEndScroll);
 		GameController.UserDidSelectCharacter -= Handle_UserDidSelectCharacter;
 		SceneManager.sceneUnloaded -= Handle_SceneUnloaded;
 	}

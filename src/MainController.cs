@@ -270,7 +270,7 @@ public class MainController : MonoBehaviour
 	public void LaunchRevenge()
 	{
         string userAuthId =  PlayerInfoController.Controller.GetUserAuthId();
-        RankingManager.Manager.SetScore(userAuthId, 210);
+        RankingManager.Manager.SetScore(userAuthId, PlayerInfoController.Controller.GetBestScore());
 
 		canvasController.HideUI();
 		settingsManager.Hide();

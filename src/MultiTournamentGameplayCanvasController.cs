@@ -42,6 +42,7 @@ public class MultiTournamentGameplayCanvasController : MonoBehaviour {
 	
 	private bool isPaused = false;
 	private bool isPauseVisible = false;
+	private Coroutine pauseVisibleCoroutine;
 	
 	private int continueCoins = 50;
 	
@@ -115,8 +116,9 @@ public class MultiTournamentGameplayCanvasController : MonoBehaviour {
 	
 	private IEnumerator HideUI(Animator canvasAnimator, GameplayCanvasCallback callback) {
 		canvasAnimator.Play("SoloGameplayCanvas_HideButtons");
-		// Waits for the length of whatever state layer 0 reports right after Play plus 0.5 s, so a
-		// 1 s hide clip gives the callback 1.5 s later.
+		// Waits a frame, until layer 0 reports the hide state, then its length plus 0.5 s, so a 1 s
+		// hide clip gives the callback 1.5 s later.
+		yield return null;
 		yield return new WaitForSeconds(canvasAnimator.GetCurrentAnimatorStateInfo(0).length + 0.5f);
 		callback();
 	}
@@ -129,8 +131,7 @@ public class MultiTournamentGameplayCanvasController : MonoBehaviour {
 	
 	public void ShowContinue(Color color, Color playerColor, Color textColor, int faceIndex, int highscore, int coins) {
 		HidePauseButton();
-		// Set here as well as in HidePauseButton so a pending StartPauseVisible cannot be the last
-		// one to change visibility before the offer.
+		// Set here as well as in HidePauseButton, which also stops a pending StartPauseVisible.
 		isPauseVisible = false;
 		
 		// Paying with coins is offered only when coins are at least continueCoins (50), so exactly
@@ -246,7 +247,7 @@ public class MultiTournamentGameplayCanvasController : MonoBehaviour {
 	
 	public void ShowPauseButton() {
 		pauseAnimator.Play("PauseButton_Show");
-		StartCoroutine(StartPauseVisible());
+		pauseVisibleCoroutine = StartCoroutine(StartPauseVisible());
 	}
 	
 	private IEnumerator StartPauseVisible() {
@@ -257,6 +258,7 @@ public class MultiTournamentGameplayCanvasController : MonoBehaviour {
 	}
 	
 	public void HidePauseButton() {
+		if (pauseVisibleCoroutine != null) StopCoroutine(pauseVisibleCoroutine);
 		isPauseVisible = false;
 		pauseAnimator.Play("PauseButton_Hide");
 	}

@@ -54,6 +54,10 @@ public class MultiTournamentResultPanel : MonoBehaviour
         {
             shareButton.SetActive(false);
         }
+        else
+        {
+            shareButton.SetActive(true);
+        }
 
         this.isPlayerWin = isPlayerWin;
         bkgImage.color = bkgColor;
@@ -78,12 +82,13 @@ public class MultiTournamentResultPanel : MonoBehaviour
             stroke.color = strokeColor;
         }
 
-        // Only one of playerUI and playerDeathUI stays active; the other is switched off and never
-        // switched back on here.
+        // Only one of playerUI and playerDeathUI is active: the one for this result is switched on
+        // and the other off.
         if (win)
 		{
             resultLabel.text = LocalizationManager.instance.GetLocalizedValue("tourney_win");
             playerDeathUI.gameObject.SetActive(false);
+            playerUI.gameObject.SetActive(true);
 
             playerUI.Setup(face, item, extra, playerColor);
             playerUIBlink.SetupFaces(face);
@@ -97,6 +102,7 @@ public class MultiTournamentResultPanel : MonoBehaviour
 		{
             resultLabel.text = LocalizationManager.instance.GetLocalizedValue("tourney_lose");
             playerUI.gameObject.SetActive(false);
+            playerDeathUI.gameObject.SetActive(true);
             
             playerDeathUI.Setup(face, item, extra, playerColor);
             playerDeathUIBlink.SetupFaces(face);

@@ -79,6 +79,11 @@ public class MusicManager : MonoBehaviour
 		PlayerInfoController.SettingsDidChange += HandleSettingsDidChange;
 	}
 
+	void OnDisable()
+	{
+		PlayerInfoController.SettingsDidChange -= HandleSettingsDidChange;
+	}
+
 	IEnumerator Start()
 	{
 		// Waits at most one frame. If the player info is still not ready, HasMusic is read anyway.

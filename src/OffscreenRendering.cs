@@ -23,6 +23,8 @@ public class OffscreenRendering : MonoBehaviour {
         RenderTexture source = OffscreenCamera.targetTexture;
         OffscreenCamera.targetTexture = modifiedImage;
         OffscreenCamera.Render ();
+        // ReadPixels reads the active render texture.
+        RenderTexture.active = modifiedImage;
         Texture2D renderedTexture = new Texture2D (Screen.width, Screen.width, TextureFormat.RGB24, false);
         Vector3 pos = OffscreenCamera.WorldToScreenPoint (screenshotContent.transform.position);
         // Reads a square of side Screen.width centred on screenshotContent; with a width of 1080
@@ -31,10 +33,11 @@ public class OffscreenRendering : MonoBehaviour {
         renderedTexture.Apply ();
         // Puts back the camera's earlier target so its normal output is unchanged.
         OffscreenCamera.targetTexture = source;
-        RenderTexture.active = modifiedImage;
+        RenderTexture.active = null;
         byte[] bytes = renderedTexture.EncodeToPNG ();
         // The path is one level above the data folder.
         File.WriteAllBytes(Application.dataPath + "/../shareimage.png", bytes);
         Destroy (renderedTexture);
+        Destroy (modifiedImage);
     }
 }

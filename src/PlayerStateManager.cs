@@ -45,9 +45,10 @@ public class PlayerStateManager : MonoBehaviour {
 		playerDummy.transform.parent = player.transform.parent;
 		playerDummy.transform.position = player.transform.position;
 
-        // A negative x scale means the player is mirrored, so the dummy's whole scale is flipped
-        // to face the same way.
-        playerDummy.transform.localScale = (player.transform.localScale.x < 0) ? playerDummy.transform.localScale * -1 : playerDummy.transform.localScale;
+        // A negative x scale means the player is mirrored, so the dummy's x scale is flipped to face
+        // the same way.
+        Vector3 dummyScale = playerDummy.transform.localScale;
+        playerDummy.transform.localScale = (player.transform.localScale.x < 0) ? new Vector3(-dummyScale.x, dummyScale.y, dummyScale.z) : dummyScale;
 
         // The dummy receives the face and item sprites in use right now, so it looks like the
         // player it replaces.
@@ -78,6 +79,7 @@ public class PlayerStateManager : MonoBehaviour {
 	}
 
     public void StartDead(Color color, int faceIndex) {
+		state = PlayerState.Dead;
 		PlayDeadByPieces(color, faceIndex);
 	}
 
@@ -99,8 +101,8 @@ public class PlayerStateManager : MonoBehaviour {
 	void CreateHit() {
 		Vector3 localPosition = gameObject.transform.localPosition;
 		GameObject fade = Instantiate(Resources.Load("Hit")) as GameObject;
-		fade.transform.localPosition = new Vector3(localPosition.x, localPosition.y, localPosition.z);
 		fade.transform.parent = gameObject.transform.parent;
+		fade.transform.localPosition = new Vector3(localPosition.x, localPosition.y, localPosition.z);
 		// The hit object is destroyed after the length of its first animation state, so it lives
 		// exactly one play of that clip.
 		Destroy (fade, fade.GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).length);

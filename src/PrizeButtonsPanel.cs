@@ -147,11 +147,11 @@ public class PrizeButtonsPanel : MonoBehaviour {
 
 			giftTimeTo.text = countdown + LocalizationManager.instance.GetLocalizedValue("gameover_tofreegift");
 
-			// At zero the prize choice is re-evaluated, which shows the gift button once
-			// TimeToNextGift reaches zero.
-			if( seconds <= 0 ) { ManageSecondPrize(); }
-
 			yield return new WaitForSeconds(1.0f);
+
+			// At zero, a second later, the prize choice is re-evaluated, which shows the gift button
+			// once TimeToNextGift reaches zero.
+			if( seconds <= 0 ) { ManageSecondPrize(); }
 		}
 	}
 

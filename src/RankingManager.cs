@@ -41,9 +41,9 @@ public class RankingManager : MonoBehaviour {
         ScoreEntry scoreEntry = new ScoreEntry(score);
         // Write
         ranking.Child(userAuthId).SetValueAsync(scoreEntry.ToDictionary()).ContinueWith(task => {
-            // A canceled task may have no Exception, so reading its Message would throw.
+            // A canceled task may have no Exception, so its Message is read only for a fault.
             if (task.IsFaulted || task.IsCanceled) {
-                ShowAlert(task.Exception.Message, task.Exception.ToString());
+                ShowAlert(task.IsFaulted ? task.Exception.Message : "Canceled", task.IsFaulted ? task.Exception.ToString() : string.Empty);
             } else if (task.IsCompleted) {
                 // A second write for the same user replaces the earlier entry, so each user keeps
                 // one score.

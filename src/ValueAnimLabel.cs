@@ -41,7 +41,7 @@ public class ValueAnimLabel : MonoBehaviour
             StopCoroutine(AddValueCoroutine);
             valueLabel.text = finalValue.ToString();
         }
-        else if (SubtractValueCoroutine != null)
+        if (SubtractValueCoroutine != null)
         {
             StopCoroutine(SubtractValueCoroutine);
             valueLabel.text = finalValue.ToString();
@@ -103,7 +103,7 @@ public class ValueAnimLabel : MonoBehaviour
             {
                 currentValue = finalValue;
                 value = finalValue;
-                shouldAddValue = false;
+                shouldSubtractValue = false;
             }
             valueLabel.text = Convert.ToInt32(currentValue).ToString();
             yield return null;
@@ -135,7 +135,7 @@ public class ValueAnimLabel : MonoBehaviour
             {
                 currentValue = finalValue;
                 value = finalValue;
-                shouldAddValue = false;
+                shouldSubtractValue = false;
             }
             valueLabel.text = Convert.ToInt32(currentValue).ToString();
         }

@@ -86,8 +86,9 @@ public class VersusGameplayCanvasController : MonoBehaviour
     IEnumerator HideUI(Animator canvasAnimator, GameplayCanvasCallback callback)
     {
         canvasAnimator.Play("VersusGameplay_HideButtons");
-        // Waits the current state's length plus 0.5 s before the callback; a null callback is
-        // skipped.
+        // A frame later the current state is the hide state; its length plus 0.5 s is waited
+        // before the callback, and a null callback is skipped.
+        yield return null;
         yield return new WaitForSeconds(canvasAnimator.GetCurrentAnimatorStateInfo(0).length + 0.5f);
         if (callback != null)
         {

@@ -21,7 +21,7 @@ public class WheelSpinArrowManager : MonoBehaviour {
 			return;
 		}
 		if (angle < 0) {
-			angle = Mathf.Abs(angle) + (180 - Mathf.Abs (angle));
+			angle = 360 - Mathf.Abs (angle);
 		}
 		if (angle < controlAngle) {
 			count = 0;
@@ -46,7 +46,7 @@ public class WheelSpinArrowManager : MonoBehaviour {
 	}
 	public int Index (float angle) {
 		if (angle < 0) {
-			angle = Mathf.Abs (angle) + (180 - Mathf.Abs (angle));
+			angle = 360 - Mathf.Abs (angle);
 		}
 		return (int)((angle + 1) % 360 / controlAngle);
 	}

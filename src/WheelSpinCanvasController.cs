@@ -47,11 +47,13 @@ public class WheelSpinCanvasController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The first spin starts by itself after half a second, charging as soon as the screen opens.
+    /// The first spin starts by itself after half a second, charging as soon as the screen opens,
+    /// unless the player has started it already.
     /// </summary>
     IEnumerator StartSpin() {
         yield return new WaitForSeconds(0.5f);
-        SelectSpinButton();
+        if (spinButton.activeSelf)
+            SelectSpinButton();
     }
 
     void ManageSpinButton()

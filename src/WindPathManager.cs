@@ -25,6 +25,12 @@ public class WindPathManager : MonoBehaviour
             new GradientColorKey(startColor, 0),
             new GradientColorKey(startColor, 1)
         };
+        // The color keys carry no alpha; the alpha keys give the trail its 0.3.
+        gradient.alphaKeys = new GradientAlphaKey[]
+        {
+            new GradientAlphaKey(startColor.a, 0),
+            new GradientAlphaKey(startColor.a, 1)
+        };
         trailRenderer.colorGradient = gradient;
         // Rewind before Play so the path starts from its beginning.
         pathMagic.Rewind();

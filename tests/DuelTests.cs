@@ -52,6 +52,7 @@ public class DuelTests : GameTest
 		// The next duel is lost: the continue is paid with 50 coins, the one after ends the run.
 		Until(State.Starting);
 		Until(State.Continue);
+		Assert.True(Duel.playerStateManager.IsDead());
 		Wait(3);
 		Do("tap ContinuePanel.SelectCoinsButton");
 		Assert.Equal(11, Profile.GetCoins());

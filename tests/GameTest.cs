@@ -82,7 +82,7 @@ public abstract class GameTest : IDisposable
 		Assert.True(condition());
 	}
 
-	/// <summary>Taps the player's circles in the order the duel shows them until the duel ends.</summary>
+	/// <summary>Taps the player's circles in the order the duel shows them, a frame apart, until the duel ends.</summary>
 	protected void WinDuel()
 	{
 		GameplayController game = UnityEngine.Object.FindObjectsOfType<GameplayController>()[0];
@@ -91,6 +91,7 @@ public abstract class GameTest : IDisposable
 		{
 			CircleBoxType circle = game.matchGame.CurrentMatchRound().circles[game.matchGame.playerInfo.data.index];
 			Do("tap GameplayController.Select" + (circle == CircleBoxType.ANY ? CircleBoxType.A : circle) + "Button");
+			Wait(1 / 60f);
 		}
 	}
 

@@ -42,6 +42,22 @@ public class PrizeTests : GameTest
 		Assert.InRange(Profile.GetCoins(), 50, 79);
 	}
 
+	/// <summary>A countdown that runs out, as the clock reaches the gift, shows the gift button.</summary>
+	[Fact]
+	public void GiftCountdownEndsOnTheGiftButton()
+	{
+		StartAtMenu();
+		Profile.SetGiftLastTime();
+		PlayerPrefs.SetString(PlayerData.Keys.Info.giftLastTime, (System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 28800 * 1000L + 4000).ToString());
+		Start();
+		Do("tap MainController.SelectPlayButton");
+		RunUntil(() => TopScreen() == "GameOverScreen", 60);
+		Assert.False(Find<PrizeButtonsPanel>().giftButton.activeSelf);
+
+		WaitUntil(() => Find<PrizeButtonsPanel>().giftButton.activeSelf);
+		Assert.True(Profile.HasGift());
+	}
+
 	[Fact]
 	public void VideoPaysCoinsShownOnThePanel()
 	{
@@ -94,6 +110,18 @@ public class PrizeTests : GameTest
 		Assert.Contains("GameOverCanvasController/coinsLabel: " + Profile.GetCoins(), Do("screen"));
 	}
 
+	/// <summary>A spin tapped before the first one starts by itself is the only one paid.</summary>
+	[Fact]
+	public void WheelSpunAtOnceIsPaidOnce()
+	{
+		GameOver(450);
+		Do("tap GameOverCanvasController.SelectWheelPrizeButton");
+		Wait(0.2f);
+		Do("tap WheelSpinCanvasController.SelectSpinButton");
+		Wait(1);
+		Assert.Equal(250, Profile.GetCoins());
+	}
+
 	/// <summary>Below the spin's price the panel tells what is missing and the wheel takes nothing.</summary>
 	[Fact]
 	public void WheelWithTooFewCoinsDoesNotSpin()
@@ -110,10 +138,12 @@ public class PrizeTests : GameTest
 		Assert.DoesNotContain("valueLabel: -200", Do("screen"));
 	}
 
-	/// <summary>Six 60 degree slices; the arrow reads a degree ahead, and a full turn is slice 0.</summary>
+	/// <summary>Six 60 degree slices; the arrow reads a degree ahead, a full turn is slice 0, and a
+	/// negative angle counts back from a full turn.</summary>
 	[Theory]
 	[InlineData(59f, 1)]
 	[InlineData(359.5f, 0)]
+	[InlineData(-30f, 5)]
 	public void SliceIndexFromTheWheelsAngle(float angle, int index)
 	{
 		WheelScreen();

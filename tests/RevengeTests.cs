@@ -29,8 +29,8 @@ public class RevengeTests : DuelTest
 		Assert.DoesNotContain("rival", Do("screen"));
 	}
 
-	/// <summary>Accepted after a restart: the score is sent, the duel is played, and back on the menu a
-	/// win pays 40 once and the revenge is gone.</summary>
+	/// <summary>Accepted after a restart: the best score is sent, the duel is played, and back on the
+	/// menu a win pays 40 once and the revenge is gone.</summary>
 	[Theory]
 	[InlineData(true, 40, "Win")]
 	[InlineData(false, 0, "Lose")]
@@ -39,6 +39,7 @@ public class RevengeTests : DuelTest
 		StartAtMenu();
 		Revenge.CreatePlayerRevenge(Beaten, 4, RevengeMode.Endless);
 		Player.SetRevengeTimeToShow(0);
+		Player.SetBestScore(12);
 		Start();
 		Do("tap RevengePanel.SelectAcceptButton");
 		Wait(1);
@@ -47,7 +48,9 @@ public class RevengeTests : DuelTest
 		Duel("RevengeGameplayController", win);
 		Wait(1);
 		Assert.Equal("MainScreen", TopScreen());
-		WaitUntil(() => Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("ranking/scores/" + Player.GetUserAuthId()).GetValueAsync().Result.Exists);
+		var score = Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child("ranking/scores/" + Player.GetUserAuthId() + "/score");
+		WaitUntil(() => score.GetValueAsync().Result.Exists);
+		Assert.Equal(12L, System.Convert.ToInt64(score.GetValueAsync().Result.Value));
 		Assert.Contains("resultLabel: " + result, Do("screen"));
 		Assert.Equal(prize, Player.GetCoins());
 
@@ -56,6 +59,19 @@ public class RevengeTests : DuelTest
 		Start();
 		Assert.Equal(prize, Player.GetCoins());
 		Assert.False(Revenge.HasRevenge());
+	}
+
+	/// <summary>A won duel leaves a revenge whose bot taps at the player's pace in that duel.</summary>
+	[Fact]
+	public void AWonDuelsRevengeBotHasThePlayersTapTimes()
+	{
+		StartAtMenu();
+		Do("tap MainController.SelectPlayButton");
+		Wait(1);
+		WinDuel();
+		RunUntil(() => Player.GetRevengePlayerBot() != null, 10);
+		PlayerBot bot = Player.GetRevengePlayerBot();
+		Assert.True(bot.baseTap + bot.baseRepeatTap > 0);
 	}
 
 	/// <summary>A finished tournament asks about notifications until the player answers once.</summary>

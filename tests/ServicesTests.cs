@@ -30,6 +30,13 @@ public class ServicesTests : GameTest
 		Start();
 		WaitUntil(() => Printed("User signed in successfully:  (" + id + ")"));
 		Assert.Equal(id, Player.GetUserAuthId());
+
+		// A new install under the same game-services id can't sign in to the account.
+		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "playerprefs.json"));
+		Start();
+		Do("tap GameController.UserFinishTutorial");
+		WaitUntil(() => Printed("The password is invalid."));
+		Assert.Equal("", Player.GetUserAuthId());
 	}
 
 	[Fact]

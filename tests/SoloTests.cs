@@ -35,8 +35,8 @@ public class SoloTests : GameTest
 	}
 
 	/// <summary>
-	/// Plays the level on screen to its end: every circle pressed right as soon as the round runs
-	/// (one wrong press first when failing), or nothing pressed when losing.
+	/// Plays the level on screen to its end: every circle pressed right, a frame apart, as soon as the
+	/// round runs (one wrong press first when failing), or nothing pressed when losing.
 	/// </summary>
 	void Play(bool win, bool fail = false)
 	{
@@ -51,6 +51,7 @@ public class SoloTests : GameTest
 				bool wrong = fail && circle != CircleBoxType.ANY;
 				fail &= !wrong;
 				Do("tap LoneRangerGameplayController.Select" + Button(circle, match.gameMode, wrong) + "Button");
+				Wait(1 / 60f);
 			}
 			RunUntil(() => level == null || level.gameState != LoneRangerGameplayController.GameState.Running);
 		}
@@ -104,6 +105,8 @@ public class SoloTests : GameTest
 
 		Assert.Equal(3, Player.GetLoneRangerLevelStars(8));
 		Assert.Contains("LoneRangerGameOverCanvasController/starsLabel: 11", Do("screen"));
+		// Its revenge bot taps at the player's pace over the level's rounds.
+		Assert.True(Player.GetRevengePlayerBot().baseTap + Player.GetRevengePlayerBot().baseRepeatTap > 0);
 		Assert.True(Single<LoneRangerGameOverCanvasController>().nextButton.interactable);
 
 		Do("tap LoneRangerGameOverCanvasController.SelectNextButton");

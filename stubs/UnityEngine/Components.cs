@@ -86,10 +86,15 @@ namespace UnityEngine
 	{
 		public GradientColorKey(Color col, float time) { }
 	}
+	public struct GradientAlphaKey
+	{
+		public GradientAlphaKey(float alpha, float time) { }
+	}
 	[Serializable]
 	public class Gradient
 	{
 		public GradientColorKey[] colorKeys = new GradientColorKey[0];
+		public GradientAlphaKey[] alphaKeys = new GradientAlphaKey[0];
 	}
 
 	public class Renderer : Component

@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: Application, Debug, PlayerPrefs (a file under persistentDataPath), JsonUtility
-// (System.Text.Json on public fields), WWW (local files), Screen, Handheld, Resources, the inspector attributes
+// (System.Text.Json on public fields), WWW (file:// URLs), Screen, Handheld, Resources, the inspector attributes
 // and the engine's enums.
 using System;
 using System.Collections.Generic;
@@ -110,16 +110,17 @@ namespace UnityEngine
 		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
 	}
 
-	/// <summary>Reads a local path (file:// too) at once; an unreadable one gives empty text.</summary>
-	public class WWW
+	/// <summary>Reads a file:// URL at once; a path with no scheme, or an unreadable file, gives empty text.</summary>
+	public class WWW : IDisposable
 	{
 		public readonly string text = "";
 		public WWW(string url)
 		{
-			try { text = File.ReadAllText(url.StartsWith("file://") ? url.Substring(7) : url); }
+			try { if (url.StartsWith("file://")) text = File.ReadAllText(url.Substring(7)); }
 			catch (Exception) { }
 		}
 		public bool isDone { get { return true; } }
+		public void Dispose() { }
 	}
 
 	public static class Screen
