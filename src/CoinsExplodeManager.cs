@@ -18,15 +18,15 @@ public class CoinsExplodeManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// num must not exceed particles.Length or indexing throws. Callbacks accumulate through +=, so
-    /// each call adds another listener.
+    /// numParticles must not exceed particles.Length or indexing throws. Callbacks accumulate through
+    /// +=, so each call adds another listener.
     /// </summary>
-    public void StartExplode (Vector2 destiny, int num, UnityAction callback) {
+    public void StartExplode (Vector2 destiny, int numParticles, UnityAction callback) {
         if(callback != null){
             ExplodeDidFinish += callback;
         }
 
-        for (var i = 0; i < num; i++) {
+        for (var i = 0; i < numParticles; i++) {
             CoinParticle p = particles[i];
             p.gameObject.SetActive(true);
             p.Setup(destiny, timeToAnimParticle, ParticleDidFinish);
@@ -44,8 +44,8 @@ public class CoinsExplodeManager : MonoBehaviour {
             }
         }
 
-        // Destruction waits for as many arrivals as the array holds; if num was smaller, this
-        // object is never destroyed here.
+        // Destruction waits for as many arrivals as the array holds; if numParticles was smaller,
+        // this object is never destroyed here.
         if (count >= particles.Length) {
             Destroy(gameObject, 0.1f);
         }

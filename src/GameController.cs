@@ -303,8 +303,8 @@ public class GameController : MonoBehaviour {
 		if (score < limit0 + limit1 + limit2 + limit3 + limit4) {return 4;}
 
 		int sum = limit0 + limit1 + limit2 + limit3;
-		int temp = score - sum;
-		return (4 + (temp / limit4));
+		int extraScore = score - sum;
+		return (4 + (extraScore / limit4));
 	}
 
 	public int ScoreRewardForLevelScore(int score)
@@ -320,8 +320,8 @@ public class GameController : MonoBehaviour {
 		if (score < limit0 + limit1 + limit2 + limit3 + limit4) {return score - limit0 - limit1 - limit2 - limit3;}
 
 		int sum = limit0 + limit1 + limit2 + limit3;
-		int temp = score - sum;
-		int amount = (temp / limit4);
+		int extraScore = score - sum;
+		int amount = (extraScore / limit4);
 		return score - sum - (limit4 * amount);
 	}
 

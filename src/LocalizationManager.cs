@@ -68,8 +68,8 @@ public class LocalizationManager : MonoBehaviour
 			default:
 				break;
 		}
-		string filePath = "localizedText_" + language + ".json";
-		LoadLocalizedText(filePath);
+		string fileName = "localizedText_" + language + ".json";
+		LoadLocalizedText(fileName);
 	}
 
 	private void LoadLocalizedText(string fileName)

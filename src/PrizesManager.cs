@@ -9,10 +9,10 @@ public class PrizesManager : MonoBehaviour {
     /// is coins.
     /// </summary>
     public void Setup() {
-        int numUnlockedCharacters = PlayerInfoController.Controller.GetTotalCharacters() - PlayerInfoController.Controller.GetTotalUnlockedCharacters();
+        int numLockedCharacters = PlayerInfoController.Controller.GetTotalCharacters() - PlayerInfoController.Controller.GetTotalUnlockedCharacters();
 
         int numCharacters = 3;
-        numCharacters = (numUnlockedCharacters < numCharacters) ? numUnlockedCharacters : numCharacters;
+        numCharacters = (numLockedCharacters < numCharacters) ? numLockedCharacters : numCharacters;
 
         int numSkull = 1;
         int numSpin = 0;
@@ -45,7 +45,7 @@ public class PrizesManager : MonoBehaviour {
         PrizeSectionManager[] managers = ShufflePrizes(prizeSectionManagers);
 
         // assign character 
-        List<int> unlockedCharacters = PlayerInfoController.Controller.GetLockedCharacters();
+        List<int> lockedCharacters = PlayerInfoController.Controller.GetLockedCharacters();
 
         List<int> chosenCharacters = new List<int>();
 
@@ -53,7 +53,7 @@ public class PrizesManager : MonoBehaviour {
             int characterIndex = -1;
             // Redraws until it gets a character not picked yet; -1 marks no pick.
             while (chosenCharacters.IndexOf(characterIndex) != -1  || characterIndex == -1) {
-                characterIndex = unlockedCharacters[UnityEngine.Random.Range(0, unlockedCharacters.Count)];
+                characterIndex = lockedCharacters[UnityEngine.Random.Range(0, lockedCharacters.Count)];
             }
 
             managers[i].Setup(PrizeType.Character, characterIndex);

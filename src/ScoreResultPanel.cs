@@ -20,8 +20,8 @@ public class ScoreResultPanel : MonoBehaviour {
 	/// step.
 	/// </summary>
 	static float MultiplierDiff() {
-		float multiplier = RemoteSettings.GetFloat("multiplierDiff");;
-		return multiplier <= 0 ? 0.5f : multiplier;
+		float diff = RemoteSettings.GetFloat("multiplierDiff");
+		return diff <= 0 ? 0.5f : diff;
 	}
 
 	public void SetupAppearance(Color textColor, Color outlineColor) {
@@ -51,10 +51,10 @@ public class ScoreResultPanel : MonoBehaviour {
 		else if (numFails == 1) {
 			scoreResultType = ScoreResultType.Great;
 		} else {
-			float percent = duelTime - time;
-			// Since percent is duelTime minus time, this compares time with 1 second. With
+			float timeLeft = duelTime - time;
+			// Since timeLeft is duelTime minus time, this compares time with 1 second. With
 			// duelTime 5 and time 2, 3 < 4 gives Nice.
-			scoreResultType = percent < duelTime - 1f ? ScoreResultType.Nice : ScoreResultType.Good;
+			scoreResultType = timeLeft < duelTime - 1f ? ScoreResultType.Nice : ScoreResultType.Good;
 		}
 		Manage(scoreResultType, multiplier, shouldIncrementMultiplier);
 	}

@@ -153,10 +153,10 @@ public class WheelSpinManager : MonoBehaviour {
     void Update()
     {
 		if (isSpinning) {
-            float zPieceAngle = transform.eulerAngles.z;
+            float wheelAngle = transform.eulerAngles.z;
 
-            arrowManager.ManageCollision(zPieceAngle);
-            prizesManager.ManageRotation(zPieceAngle);
+            arrowManager.ManageCollision(wheelAngle);
+            prizesManager.ManageRotation(wheelAngle);
         }
     }
 
