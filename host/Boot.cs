@@ -51,7 +51,7 @@ public static class Boot
 	}
 
 	/// <summary>
-	/// What the scenes held that blank placeholders lack: the array sizes the jobs need (one face a
+	/// What the scenes held that blank placeholders lack: the array sizes the scripts need (one face a
 	/// character, one ladder slot an opponent, the solo map's pages and levels, the wheel's slices
 	/// ...), the panels that start hidden and the wheel's curve.
 	/// </summary>

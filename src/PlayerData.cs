@@ -200,7 +200,7 @@ public class PlayerData
             PlayerData.Info.priceCharacters = new List<string>();
             // The order of these names is the character order. Reordering them changes which name
             // goes with each stored character index.
-            List<string> strs = new List<string>
+            PlayerData.Info.nameCharacters = new List<string>
             {
                 "Cornelius",
                 "Calamity",
@@ -247,10 +247,9 @@ public class PlayerData
                 "Crystal",
                 "Burrito",
             };
-            PlayerData.Info.nameCharacters = strs;
             // Colour tables are kept in the same positional order as the names, one hex string per
             // position.
-            strs = new List<string> {
+            PlayerData.Info.primaryColorCharacters = new List<string> {
                 "#FFDA78",
                 "#FFA278",
                 "#FFFFFF",
@@ -299,8 +298,7 @@ public class PlayerData
                 "#FFA278",
                 "#FFFFFF",
             };
-            PlayerData.Info.primaryColorCharacters = strs;
-            strs = new List<string> {
+            PlayerData.Info.secondColorCharacters = new List<string> {
                 "#8F7A43",
                 "#915C45",
                 "#7B7B7B",
@@ -349,8 +347,7 @@ public class PlayerData
                 "#915C45",
                 "#7B7B7B",
             };
-            PlayerData.Info.secondColorCharacters = strs;
-            strs = new List<string> {
+            PlayerData.Info.textColorCharacters = new List<string> {
                 "#76A76E",
                 "#DDC26A",
                 "#767676",
@@ -399,7 +396,6 @@ public class PlayerData
                 "#DDC26A",
                 "#767676"
             };
-            PlayerData.Info.textColorCharacters = strs;
         }
 
         /// <summary>
@@ -476,14 +472,13 @@ public class PlayerData
         {
             if (levelsString.Length <= 0)
                 return new List<int>();
-            string[] strArray = levelsString.Split(',');
-            List<int> intList = new List<int>();
-            foreach (string s in strArray)
+            List<int> levels = new List<int>();
+            foreach (string s in levelsString.Split(','))
             {
                 if (s.Length > 0)
-                    intList.Add(int.Parse(s));
+                    levels.Add(int.Parse(s));
             }
-            return intList;
+            return levels;
         }
 
         /// <summary>
@@ -495,10 +490,10 @@ public class PlayerData
         {
             if (levels.Count <= 0)
                 return string.Empty;
-            string str = string.Empty;
+            string levelsString = string.Empty;
             for (int index = 0; index < levels.Count; ++index)
-                str = str + levels[index].ToString() + ",";
-            return str;
+                levelsString = levelsString + levels[index].ToString() + ",";
+            return levelsString;
         }
     }
 

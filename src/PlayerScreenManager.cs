@@ -108,7 +108,7 @@ public class PlayerScreenManager : MonoBehaviour
 	private void FillScrollView (List<PlayerData.CharacterInfo> characters, int currentCharacter)
 	{
 		for (int i = 0; i < characters.Count; i++) {
-			GameObject playerGO = (GameObject)Instantiate (playerUIPanel);
+			GameObject playerGO = Instantiate (playerUIPanel);
 
 			PlayerUIManager UIPanel = playerGO.GetComponent<PlayerUIManager> ();
 			bool unlocked = characters [i].unlocked;

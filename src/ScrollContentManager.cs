@@ -63,7 +63,6 @@ public class ScrollContentManager : MonoBehaviour
 	{
 		Vector2 contentPos = contentGO.GetComponent<RectTransform> ().anchoredPosition;
 		float newX = Mathf.Lerp (contentPos.x, contentPos.x + DistanceToCenterForItem (index), Time.deltaTime * 5f);
-		Vector2 newPos = new Vector2 (newX ,contentPos.y);
 		contentGO.GetComponent<RectTransform> ().anchoredPosition = new Vector2(newX, contentPos.y);
 	}
 

@@ -27,7 +27,7 @@ public class ValueAnimLabel : MonoBehaviour
     public void SetValue(int value)
     {
         this.value = value;
-        valueLabel.text = Convert.ToInt32(value).ToString();
+        valueLabel.text = value.ToString();
     }
 
     /// <summary>

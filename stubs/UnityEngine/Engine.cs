@@ -478,7 +478,7 @@ namespace UnityEngine
 				g.sceneData.roots.Remove(g);
 				g.sceneData = null;
 				objects.Remove(g);
-				return typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : (Object)g;
+				return typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : g;
 			}
 			Object a = (Object)Activator.CreateInstance(t, true);
 			a.name = name;
