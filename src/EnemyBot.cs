@@ -225,9 +225,9 @@ public class EnemyBot {
         }
 
         var max = EnemyBot.BaseDiffMargin(level);
-        var min2 = EnemyBot.BaseMinMargin(level);
-        var left = result - min2;
-        var right = result + (max - min2);
+        var minMargin = EnemyBot.BaseMinMargin(level);
+        var left = result - minMargin;
+        var right = result + (max - minMargin);
 
         return Random.Range(left, right);
     }
@@ -272,7 +272,7 @@ public class EnemyBot {
         var baseProbFirst = EnemyBot.AvgProbabilityOfFailFirst();
 
         if (firstTap > 0) {
-            baseFirstTap = System.Convert.ToSingle(firstTap);
+            baseFirstTap = firstTap;
             baseFails = fails;
             baseFailsFirstTap = failsFirstTap;
 
@@ -282,7 +282,7 @@ public class EnemyBot {
         }
 
         if (firstTapAny > 0) {
-            baseFirstTapAny = System.Convert.ToSingle(firstTapAny);
+            baseFirstTapAny = firstTapAny;
         }
 
         if (tap > 0) {

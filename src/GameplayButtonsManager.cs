@@ -32,8 +32,7 @@ public class GameplayButtonsManager : MonoBehaviour
 	{
 		for (int i = 0; i < images.Length; i++)
 		{
-			Image image = images[i];
-			image.color = ((CircleBoxType)i).GetColor(gameMode);
+			images[i].color = ((CircleBoxType)i).GetColor(gameMode);
 		}
 	}
 
@@ -41,8 +40,7 @@ public class GameplayButtonsManager : MonoBehaviour
 	{
 		for (int i = 0; i < texts.Length; i++)
 		{
-			Text text = texts[i];
-			text.text = ((CircleBoxType)i).GetCharacter(gameMode);
+			texts[i].text = ((CircleBoxType)i).GetCharacter(gameMode);
 		}
 	}
 

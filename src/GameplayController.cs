@@ -883,8 +883,7 @@ public class GameplayController : MonoBehaviour
 
         foreach (var t in baseTapTimes)
         {
-            var aux = (float) t;
-            value += aux;
+            value += (float) t;
         }
 
         baseTap = value / baseTapTimes.Count;
@@ -907,8 +906,7 @@ public class GameplayController : MonoBehaviour
 
         foreach (var t in baseRepeatTapTimes)
         {
-            var aux = (float) t;
-            value += aux;
+            value += (float) t;
         }
 
         baseRepeatTap = value / baseRepeatTapTimes.Count;

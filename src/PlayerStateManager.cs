@@ -41,7 +41,7 @@ public class PlayerStateManager : MonoBehaviour {
     public void PlayDeadByPieces(Color color, int faceIndex) {
 		HidePlayer();
 
-		playerDummy = (GameObject) Instantiate(playerDummyPrefab);
+		playerDummy = Instantiate(playerDummyPrefab);
 		playerDummy.transform.parent = player.transform.parent;
 		playerDummy.transform.position = player.transform.position;
 

@@ -410,7 +410,7 @@ public class RevengeGameplayController : MonoBehaviour
 
         for(int i = 0; i < matchGame.roundResults.Count; i++)
         {
-            var result = (MatchGame.Result)matchGame.roundResults[i];
+            var result = matchGame.roundResults[i];
             // Any result other than Win, draws included, is shown in the enemy colour.
             colors.Add(result == MatchGame.Result.Win ? GameController.playerColor : GameController.enemyColor);
         }

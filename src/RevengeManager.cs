@@ -103,7 +103,7 @@ public class RevengeManager : MonoBehaviour
 		PlayerInfoController.Controller.SetRevengeOpen (false);
 	}
 
-	public void SetPlayerFinishDuel()
+	public void ClearPlayerFinishDuel()
 	{
 		playerFinishDuel = false;
 	}

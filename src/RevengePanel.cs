@@ -52,7 +52,7 @@ public class RevengePanel : MonoBehaviour
 
 	private void ShowCoinsNotification(int coins)
 	{
-		GameObject coinsNotificationGO = (GameObject)Instantiate (coinsNotification);
+		GameObject coinsNotificationGO = Instantiate (coinsNotification);
 		CanvasFixer.SetParentAndReset (coinsNotificationGO, transform);
 		CoinsNotification notification = coinsNotificationGO.GetComponent<CoinsNotification> ();
 		notification.Setup (coins,coinsContainer.transform.position,null);
@@ -85,7 +85,7 @@ public class RevengePanel : MonoBehaviour
 		// Only after a finished duel does closing clear that flag and return to the empty state;
 		// otherwise the pending challenge stays up.
 		if (RevengeManager.Manager.playerFinishDuel) {
-			RevengeManager.Manager.SetPlayerFinishDuel ();
+			RevengeManager.Manager.ClearPlayerFinishDuel ();
 			Setup ();
 		}
 	}

@@ -60,8 +60,8 @@ public class VersusGameplayController : MonoBehaviour
         // larger camera size 6, while 1080/1920 = 0.5625 keeps 5.
         float portraitLargeRatio = 0.5525f;
 
-        float screenWidth = (float)Screen.width;
-        float screenHeight = (float)Screen.height;
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
 
         float screenRatio = screenWidth / screenHeight;
         bool isLargeCamera = screenRatio < portraitLargeRatio;
