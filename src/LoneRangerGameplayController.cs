@@ -742,9 +742,9 @@ public class LoneRangerGameplayController : MonoBehaviour
             this.baseTap = 0;
             return;
         }
-        foreach (double textTime in baseTapTimes)
+        foreach (double time in baseTapTimes)
         {
-            sum = sum + (float)textTime;
+            sum = sum + (float)time;
         }
         this.baseTap = sum / baseTapTimes.Count;
     }

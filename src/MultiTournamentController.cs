@@ -432,7 +432,7 @@ public class MultiTournamentController : MonoBehaviour {
         PlayerInfoController.Controller.UserUseTournamentContinue();
 
         int faceIndex = PlayerInfoController.Controller.GetCurrentCharacter();
-        Color baseColor = PlayerInfoController.Controller.GetCharacterSecondColor(faceIndex);
+        Color secondColor = PlayerInfoController.Controller.GetCharacterSecondColor(faceIndex);
         Color playerColor = GameController.playerColor;
 
         Color textColor = PlayerInfoController.Controller.GetCharacterTextColor(faceIndex);
@@ -440,7 +440,7 @@ public class MultiTournamentController : MonoBehaviour {
         int highScore = PlayerInfoController.Controller.GetBestScore();
         int coins = PlayerInfoController.Controller.GetCoins();
 
-        canvasController.ShowContinue(baseColor, playerColor, textColor, faceIndex, highScore, coins);
+        canvasController.ShowContinue(secondColor, playerColor, textColor, faceIndex, highScore, coins);
     }
 
     public void ContinueGame()

@@ -81,10 +81,10 @@ public class MultiTournamentGameplayController : MonoBehaviour
         level = 0;
         // Screens narrower than this width-to-height ratio get the larger camera size. For
         // example, 1536x2048 gives 0.75, which is above the cutoff, so it keeps size 5.
-        float cameraLargeApect = 0.5525f;
+        float cameraLargeAspect = 0.5525f;
         var screenAspect = (float)Screen.width / (float)Screen.height;
-        var isAspectiPad = screenAspect < cameraLargeApect;
-        cameraSize = isAspectiPad ? cameraLargeSize : cameraDefaultSize;
+        var isLargeScreen = screenAspect < cameraLargeAspect;
+        cameraSize = isLargeScreen ? cameraLargeSize : cameraDefaultSize;
 
         enemyGO.SetActive(false);
         mainCamera = Camera.main;
@@ -419,8 +419,8 @@ public class MultiTournamentGameplayController : MonoBehaviour
 
     void CreateRevenge()
     {
-        PlayerBot enemyBot = GameController.Controller.tournamentPlayerBot;
-        RevengeManager.Manager.CreatePlayerRevenge(enemyBot, 10, RevengeMode.SixPistols);
+        PlayerBot playerBot = GameController.Controller.tournamentPlayerBot;
+        RevengeManager.Manager.CreatePlayerRevenge(playerBot, 10, RevengeMode.SixPistols);
     }
 
     void StorePlayerBot(bool win) {
@@ -698,16 +698,16 @@ public class MultiTournamentGameplayController : MonoBehaviour
 
     void SaveBaseTapTime()
     {
-        float avg = 0;
+        float sum = 0;
         if (baseTapTimes.Count == 0) {
             baseTap = 0;
             return;
         }
         // Each double is narrowed to float while summing, so the average loses precision.
         foreach(float f in baseTapTimes) {
-            avg += f;
+            sum += f;
         }
-        baseTap = avg / baseTapTimes.Count;
+        baseTap = sum / baseTapTimes.Count;
     }
 
     void ManageBaseRepeatTapTime(double time)
@@ -717,15 +717,15 @@ public class MultiTournamentGameplayController : MonoBehaviour
 
     void SaveBaseRepeatTapTime()
     {
-        float avg = 0;
+        float sum = 0;
         if (baseRepeatTapTimes.Count == 0) {
             baseRepeatTap = 0;
             return;
         }
         foreach(float f in baseRepeatTapTimes) {
-            avg += f;
+            sum += f;
         }
-        baseRepeatTap = avg / baseRepeatTapTimes.Count;
+        baseRepeatTap = sum / baseRepeatTapTimes.Count;
     }
 
     void ManageBaseFirstTapTime(double time)
@@ -775,9 +775,8 @@ public class MultiTournamentGameplayController : MonoBehaviour
     void ReportDeaths()
     {
         PlayerInfoController.Controller.IncrementTournamentDeaths();
-        // The local variable hides the deaths field, so the stored tournament total is what gets
-        // reported.
-        int deaths = PlayerInfoController.Controller.GetTournamentDeaths();
-        ScoreController.Controller.ReportTournamentDeaths(deaths);
+        // The stored tournament total is reported, not this match's deaths field.
+        int tournamentDeaths = PlayerInfoController.Controller.GetTournamentDeaths();
+        ScoreController.Controller.ReportTournamentDeaths(tournamentDeaths);
     }
 }

@@ -13,7 +13,7 @@ public class WorldLevelsManager : MonoBehaviour
 		for (int i = 0; i < levelPanelManagers.Length; ++i)
 		{
 			// availableColors and textColors need an entry for every level panel, or this throws.
-			SetupLevelPanel((i <= lastWorldUnlocked), 0, levelPanelManagers[i], LevelsPerWorld(levelStars, i, levelsPerWorld), mainColor, availableColors[i], textColors[i], lockedColor, callback);
+			SetupLevelPanel((i <= lastWorldUnlocked), 0, levelPanelManagers[i], WorldLevelStars(levelStars, i, levelsPerWorld), mainColor, availableColors[i], textColors[i], lockedColor, callback);
 		}
 	}
 
@@ -25,7 +25,7 @@ public class WorldLevelsManager : MonoBehaviour
 	/// Cuts out one world's recorded star counts: with 10 per world and 23 levels, world 2 gets
 	/// items 20 to 22 and world 3 gets an empty list.
 	/// </summary>
-	private List<int> LevelsPerWorld(List<int> levelStars, int world, int levelsPerWorld) {
+	private List<int> WorldLevelStars(List<int> levelStars, int world, int levelsPerWorld) {
 		if (levelStars.Count < world*levelsPerWorld) return new List<int>();
 		int indexLimit = (world+1)*levelsPerWorld;
 		int count = levelStars.Count >= indexLimit ? levelsPerWorld : levelStars.Count - (levelsPerWorld*world);
